@@ -357,7 +357,7 @@ namespace O.Menu.Manage.HistoryImport
 
                             vm.BsDirection = ImportHelperBase.RemoveSpecialChar(bsdirection);
                             break;
-                        case "CapitalAccountNo":
+                        case "CapitalAccountNo": case "CapitalAccountNo_0": case "CapitalAccountNo_1":
                             if (item.Key.Contains("_0"))
                             {
                                 string capitalzeroaccountno = dt.Rows[i][item.Value].ToString();
@@ -648,7 +648,7 @@ namespace O.Menu.Manage.HistoryImport
                                 vm.BusinessDate = businessdate;
                                 break;
                             case "CurrentBalance":
-                                string currentbalance = dt.Rows[i][item.Value].ToString();
+                                string currentbalance = isSAndS ? string.Empty : dt.Rows[i][item.Value].ToString();
                                 if (isSAndS)
                                 {
                                     // A formula balance always counts as present, even when every
@@ -679,7 +679,7 @@ namespace O.Menu.Manage.HistoryImport
                                 else
                                 { isNotRMB = true; }
                                 break;
-                            case "CapitalAccountNo":
+                            case "CapitalAccountNo": case "CapitalAccountNo_0": case "CapitalAccountNo_1":
                                 //兼容单独账户和分开账户
                                 if (item.Key.Contains("_0"))
                                 {

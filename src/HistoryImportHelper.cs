@@ -127,8 +127,8 @@ namespace O.Menu.Manage.HistoryImport
         /// <param name="directoryList"></param>
         private static void FileMoveNew(string[] directoryList)
         {
-            // 总路径
-            var total = Path.Combine(c_CommonImportDir, CNS_ZipDir);
+            // 总路径（带结尾分隔符，资产目录直接接在后面）
+            var total = Path.Combine(c_CommonImportDir, CNS_ZipDir) + Path.DirectorySeparatorChar;
             // 时间戳
             var dateTime = DateTime.Now.ToString("yyyyMMdd");
 
@@ -156,7 +156,7 @@ namespace O.Menu.Manage.HistoryImport
                         // The target folder is taken from the file's last write date. The name
                         // suffix comes from today's date, so a single file can carry two different
                         // dates.
-                        var go = Path.Combine(c_CommonImportDir, @"\Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd"));
+                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
                         MoveFile(go + historyDir + @"\Dummy\Import", new FileInfo(namePath));
                     }
@@ -172,7 +172,7 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     foreach (var file in dir.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"\Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd"));
+                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
                         MoveFile(go + hDir, new FileInfo(namePath));
                     }
@@ -185,7 +185,7 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     foreach (var file in sideEffect.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"\Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd"));
+                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
                         MoveFile(go + hDir + @"\SideEffect\Import", new FileInfo(namePath));
                     }
@@ -198,7 +198,7 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     foreach (var file in derivatives.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"\Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd"));
+                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
                         MoveFile(go + hDir + @"\Derivatives2\Import", new FileInfo(namePath));
                     }
@@ -212,7 +212,7 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     foreach (var file in derivatives.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"\Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd"));
+                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
                         MoveFile(go + hDir + @"\Derivatives3\Import", new FileInfo(namePath));
                     }

@@ -1,4 +1,3 @@
-using DevExpress.Data;
 using O.BizCommon.Cache;
 using O.BizControl.BaseControl;
 using O.BizControl.GridControls;
@@ -748,7 +747,7 @@ namespace O.Menu.Manage.HistoryImport
                 // exact order.
                 var listClsData = new[] { cbxFund.Checked, cbxPiostion.Checked, cbxDeal.Checked };
                 // The checks run in this order: initialised folders first, then at least one
-                // selected row, then at least one data type.
+                // selected row, then at least one data type, then funds in liquidation.
                 if (!ImportHelperBase.HasInit(ImportHelperBase.CNS_ImportDirectoryName))
                 {
                     OMsgBoxUtility.ShowTips(this.FindForm(), Resources.NoInit);
@@ -763,6 +762,10 @@ namespace O.Menu.Manage.HistoryImport
                 if (!listClsData.Contains(true))
                 {
                     OMsgBoxUtility.ShowTips(this.FindForm(), Resources.SelectDataType);
+                    return;
+                }
+                if (!ContinueWhenQS(list))
+                {
                     return;
                 }
                 // The state is switched before the counts are cleared and the read is handed off.

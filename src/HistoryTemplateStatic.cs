@@ -1,4 +1,3 @@
-using DevExpress.XtraSplashScreen;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using O.Common.GlobalContext;

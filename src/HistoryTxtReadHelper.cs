@@ -117,7 +117,7 @@ namespace O.Menu.Manage.HistoryImport
                     switch (kv.Key)
                     {
                         case "BusinessDate": model.BusinessDate = value; break;
-                        case "RepordCode": string data = value; model.RepordCode = ImportHelperBase.RemoveSpecialChar(data); break;
+                        case "ReportCode": string data = value; model.RepordCode = ImportHelperBase.RemoveSpecialChar(data); break;
                         case "StockName": model.StockName = value;  break;
                         case "MortgageAmount": string data1 = value; model.MortgageAmount = ImportHelperBase.RemoveSpecialChar(data1); break;
                         case "InvestType": string data2 = value; model.InvestType = ImportHelperBase.RemoveSpecialChar(data2); break;
@@ -259,22 +259,20 @@ namespace O.Menu.Manage.HistoryImport
                         case "DealNo": string data = value; model.DealNo = ImportHelperBase.RemoveSpecialChar(data); break;
                         case "StockholderId": string data1 = value; model.StockholderId = ImportHelperBase.RemoveSpecialChar(data1); break;
                         case "DealDate": model.DealDate = value; break;
-                        case "RepordCode": string data2 = value; model.ReportCode = ImportHelperBase.RemoveSpecialChar(data2); break;
+                        case "ReportCode": string data2 = value; model.ReportCode = ImportHelperBase.RemoveSpecialChar(data2); break;
                         case "StockName": model.StockName = value; break;
                         case "EntrustDirection": string data3 = value; model.EntrustDirection = ImportHelperBase.RemoveSpecialChar(data3); break;
                         case "DealPrice": string data4 = value; model.DealPrice = ImportHelperBase.RemoveSpecialChar(data4); break;
                         case "DealAmount": string data5 = value; model.DealAmount = ImportHelperBase.RemoveSpecialChar(data5); break;
                         case "EntrustOc": string data6 = value; model.EntrustOc = ImportHelperBase.RemoveSpecialChar(data6); break;
                         case "BsDirection": string data7 = value; model.BsDirection = ImportHelperBase.RemoveSpecialChar(data7); break;  
-                        // Only the exact key "CapitalAccountNo" reaches this case; the suffixed
-                        // "_0"/"_1" keys fall to default.
-                        case "CapitalAccountNo":
-                            if (kv.Key.Contains("CapitalAccountNo"))
+                        case "CapitalAccountNo": case "CapitalAccountNo_0": case "CapitalAccountNo_1":
+                            if (kv.Key.Contains("_0"))
                             {
                                 string data8 = value;
                                 direction = ImportHelperBase.RemoveSpecialChar(data8);
                             }
-                            if (kv.Key.Contains("CapitalAccountNo"))
+                            if (kv.Key.Contains("_1"))
                             {
                                 string data13 = value;
                                 capitalAcc = ImportHelperBase.RemoveSpecialChar(data13);
@@ -507,13 +505,13 @@ namespace O.Menu.Manage.HistoryImport
                                 model.CurrencyType = ManageConst.RMB;
                                 else aviAndPaiNotSame = true;
                                 break;
-                            case CapitalViewModels.key_CapitalAccountNo:
-                                if (kv.Key.Contains("CapitalAccountNo"))
+                            case CapitalViewModels.key_CapitalAccountNo: case "CapitalAccountNo_0": case "CapitalAccountNo_1":
+                                if (kv.Key.Contains("_0"))
                                 {
                                     string data1 = value;
                                     direction = ImportHelperBase.RemoveSpecialChar(data1);
                                 }
-                                if (kv.Key.Contains("CapitalAccountNo"))
+                                if (kv.Key.Contains("_1"))
                                 {
                                     string data8 = value;
                                     capitalAcc = ImportHelperBase.RemoveSpecialChar(data8);
