@@ -16,7 +16,7 @@ namespace O.Menu.Manage.Common
     {
         private readonly OGridControl _grid;
         private readonly OGridView _view;
-        private readonly Label _lblPath;
+        private readonly Panel _strip;
         private readonly Label _lblCount;
         private readonly Label _lblLoading;
         private List<string> _hiddleColumns;
@@ -55,13 +55,19 @@ namespace O.Menu.Manage.Common
                 Visible = false
             };
             _grid.Controls.Add(_lblLoading);
-            _lblPath = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft, AutoEllipsis = true };
-            _lblCount = new Label { Dock = DockStyle.Right, Width = 220, TextAlign = ContentAlignment.MiddleRight };
-            var strip = new Panel { Dock = DockStyle.Top, Height = 26 };
-            strip.Controls.Add(_lblPath);
-            strip.Controls.Add(_lblCount);
+            _lblCount = new Label { Dock = DockStyle.Right, AutoSize = true, Padding = new Padding(0, 6, 0, 0) };
+            _strip = new Panel { Dock = DockStyle.Top, Height = 26 };
+            _strip.Controls.Add(_lblCount);
+            // 路径自己画在一行里：长路径不换行，超出的部分被右侧条数盖住
+            _strip.Paint += (s, e) =>
+            {
+                if (_pathVisible)
+                {
+                    e.Graphics.DrawString("导入路径：" + _importPath, Font, SystemBrushes.ControlText, 2, 5);
+                }
+            };
             Controls.Add(_grid);
-            Controls.Add(strip);
+            Controls.Add(_strip);
             // 不随所在页的深色背景
             BackColor = SystemColors.Control;
             ShowCount();
@@ -109,7 +115,7 @@ namespace O.Menu.Manage.Common
             set
             {
                 _importPath = value;
-                _lblPath.Text = "导入路径：" + value;
+                _strip.Invalidate();
             }
         }
 
@@ -119,7 +125,7 @@ namespace O.Menu.Manage.Common
             set
             {
                 _pathVisible = value;
-                _lblPath.Visible = value;
+                _strip.Invalidate();
             }
         }
 

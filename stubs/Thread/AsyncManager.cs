@@ -1,6 +1,8 @@
 // Stand-in for O.Common.Thread.AsyncManager / AsyncContext (the host's background-work helper, not
 // available here): runs a body on a worker thread, tracks whether that body is still running, asks
 // it to stop, and calls view callbacks, handing their exceptions to the handler given at creation.
+// View callbacks are posted to the synchronization context of the thread that created the manager
+// (the view's UI thread), so a worker that calls back while holding a lock never waits for the UI.
 using System;
 using System.Collections.Generic;
 
@@ -23,6 +25,7 @@ namespace O.Common.Thread
     public class AsyncManager
     {
         private readonly Action<Exception> _exceptionHandler;
+        private readonly System.Threading.SynchronizationContext _context = System.Threading.SynchronizationContext.Current;
         // Bodies still running, with their contexts. Delegates compare by method and target, so a
         // new delegate over the same method finds the running one.
         private readonly List<KeyValuePair<Delegate, AsyncContext>> _running = new List<KeyValuePair<Delegate, AsyncContext>>();
@@ -64,14 +67,12 @@ namespace O.Common.Thread
 
         public void CallView(Action callback)
         {
-            try
+            if (_context == null)
             {
-                callback();
+                Call(callback);
+                return;
             }
-            catch (Exception ex)
-            {
-                _exceptionHandler(ex);
-            }
+            _context.Post(state => Call(callback), null);
         }
 
         public void CallView<T>(Action<T> callback, T arg)
@@ -87,6 +88,18 @@ namespace O.Common.Thread
         public void CallView<T1, T2, T3>(Action<T1, T2, T3> callback, T1 arg1, T2 arg2, T3 arg3)
         {
             CallView(() => callback(arg1, arg2, arg3));
+        }
+
+        private void Call(Action callback)
+        {
+            try
+            {
+                callback();
+            }
+            catch (Exception ex)
+            {
+                _exceptionHandler(ex);
+            }
         }
 
         private bool IsRunningCore(Delegate body)
