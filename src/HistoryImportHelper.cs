@@ -104,7 +104,7 @@ namespace O.Menu.Manage.HistoryImport
                 while (newFile.Exists)
                 {
                     ++i;
-                    state = defaultFileName + i + extention;
+                    state = defaultFileName + i + ")" + extention;
                     newFile = new FileInfo(state);
                 }
                 file.MoveTo(state);

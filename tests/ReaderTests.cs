@@ -63,8 +63,9 @@ namespace ImportTests
             relaxed.SetAttributeValue("Id", 12);
             relaxed.Element("Deal").Elements().First(x => (string)x.Attribute("Word") == "成交编号").SetAttributeValue("Title", "D");
             xml.Root.Add(split, relaxed);
-            var spot = Path.Combine(TestHost.TempData("custom"), "原始数据", "1_稳健一号_101_股票组合", "现货");
-            var dataFile = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(spot)), "ServerData.xml");
+            var data = TestHost.TempData("custom");
+            var spot = Path.Combine(data, "原始数据", "1_稳健一号_101_股票组合", "现货");
+            var dataFile = Path.Combine(data, "ServerData.xml");
             xml.Save(dataFile);
             GContext.Register(new LSControllerOP(dataFile));
             TemplateCache.Instance.Refresh();

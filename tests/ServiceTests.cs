@@ -43,7 +43,7 @@ namespace ImportTests
                 new PositionViewModel { FundId = 1, AssetId = 101, BusinessDate = "20261211", RepordCode = "600000", CurrentAmount = "100", MarketName = "深交所" },
                 new PositionViewModel { FundId = 1, AssetId = 101, BusinessDate = "20261211", RepordCode = "600001", CurrentAmount = "100", MarketName = "火星所" }
             }, 0);
-            Assert.Equal("12", new string(positions.Select(x => x.ProcessStatus).ToArray()));
+            Assert.Equal(new[] { 0, 1 }, positions.Select(x => Math.Sign(x.ErrorNo)));
             var positionBack = service.GetPositionData(1, 101);
             Assert.Equal("深交所", positionBack[0].MarketName);
             Assert.Equal("600000", positionBack[0].RepordCode);

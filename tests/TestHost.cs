@@ -140,9 +140,10 @@ namespace ImportTests
                 {
                     _done.Add(form);
                     var isBox = form.GetType().Name == "MessageBoxForm";
-                    Seen.Add(isBox ? TestHost.Get<string>(form, "msgbox_text") : form.GetType().Name.Split('`')[0]);
-                    form.DialogResult = answer != null ? answer(form)
-                        : isBox && TestHost.Get<MessageBoxButtons>(form, "msgbox_buttons") == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
+                    // The yes/no questions are a plain Form holding the message in a Label and 是 as its accept button.
+                    var question = form.GetType() == typeof(Form) ? form.Controls.OfType<Label>().FirstOrDefault() : null;
+                    Seen.Add(isBox ? TestHost.Get<string>(form, "msgbox_text") : question != null ? question.Text : form.GetType().Name.Split('`')[0]);
+                    form.DialogResult = answer != null ? answer(form) : question != null ? DialogResult.Yes : DialogResult.OK;
                 }
             };
             _timer.Start();
@@ -160,12 +161,17 @@ namespace ImportTests
     internal sealed class Menu : IDisposable
     {
         public readonly Form Form = new Form { Size = new Size(1200, 700) };
-        public readonly Plugin Plugin = new Plugin { Dock = DockStyle.Fill };
+        public readonly Plugin Plugin;
         public readonly HistoryImportView View;
         public readonly List<HisFundAssetViewModel> Funds;
 
+        private readonly SynchronizationContext _oldContext = SynchronizationContext.Current;
+
         public Menu()
         {
+            // The host's UI thread runs under the WinForms context (xunit installs its own).
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            Plugin = new Plugin { Dock = DockStyle.Fill };
             Form.Controls.Add(Plugin);
             Form.Show();
             View = TestHost.Get<HistoryImportView>(Plugin, "_historyImportView");
@@ -185,6 +191,13 @@ namespace ImportTests
             TestHost.Get<O.BizControl.GridControls.OGridControl>(View, "grdFundAsset").RefreshDataSource();
         }
 
+        /// <summary>Focuses the row in the fund/asset grid, as a click on it does.</summary>
+        public void Focus(HisFundAssetViewModel row)
+        {
+            var table = TestHost.Get<DataGridView>(TestHost.Get<O.BizControl.GridControls.OGridControl>(View, "grdFundAsset"), "<Table>k__BackingField");
+            table.CurrentCell = table[0, Funds.IndexOf(row)];
+        }
+
         /// <summary>Clicks 开始导入 and waits until the run has ended.</summary>
         public void Start()
         {
@@ -195,6 +208,7 @@ namespace ImportTests
         public void Dispose()
         {
             Form.Dispose();
+            SynchronizationContext.SetSynchronizationContext(_oldContext);
         }
     }
 }
