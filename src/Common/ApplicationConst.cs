@@ -1,3 +1,5 @@
+using O.Common.Public.Consts;
+
 namespace O.Menu.Manage.Common
 {
     /// <summary>
@@ -29,7 +31,7 @@ namespace O.Menu.Manage.Common
             switch (assetType)
             {
                 case AssetType.FJGL:
-                    return "现货";
+                    return BusinessLayerConsts.CNSHisDealSpotDirName;
                 default:
                     return assetType.ToString();
             }

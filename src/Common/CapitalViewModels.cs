@@ -6,7 +6,7 @@ namespace O.Menu.Manage.Common
     public static class CapitalViewModels
     {
         public const string key_Date = "BusinessDate";
-        public const string key_CurrentBalance = "CurrentBalance";
+        public const string key_CurrentBalance = ManageConst.CurrentBalance;
         public const string key_CurrencyType = "CurrencyType";
         public const string key_CapitalAccountNo = "CapitalAccountNo";
         public const string key_AviAvi = "AvailableBalance";
