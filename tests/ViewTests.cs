@@ -90,6 +90,71 @@ namespace ImportTests
         }
 
         [Fact]
+        public void Init_AsksFirst_NoLeavesFolders_YesRebuildsThem()
+        {
+            TestHost.Register();
+            var yes = false;
+            using (var dialogs = new Dialogs(form => form.GetType() != typeof(Form) ? DialogResult.OK : yes ? DialogResult.Yes : DialogResult.No))
+            using (var menu = new Menu())
+            {
+                var spot = Spot("1_稳健一号_101_股票组合");
+                TestHost.DeleteDir(spot);
+                var init = TestHost.Get<Button>(menu.View, "btnInit");
+                init.PerformClick();
+                Assert.Equal(new[] { TestHost.Res("DirectoryExist") }, dialogs.Seen);
+                Assert.False(Directory.Exists(spot));
+                yes = true;
+                init.PerformClick();
+                Assert.Equal(new[] { TestHost.Res("DirectoryExist"), TestHost.Res("InitSuccess") }, dialogs.Seen.Skip(1));
+                Assert.True(Directory.Exists(spot));
+            }
+        }
+
+        [Fact]
+        public void SelectAll_TicksEveryRow_Invert_FlipsEachRow()
+        {
+            TestHost.Register();
+            using (var menu = new Menu())
+            {
+                menu.Tick(menu.Row(1, 101), menu.Row(2, 201));
+                TestHost.Get<Button>(menu.View, "btnSelectOther").PerformClick();
+                Assert.Equal(new[] { true, false, true, false, true }, menu.Funds.Select(x => x.Selected));
+                TestHost.Get<Button>(menu.View, "btnSelectAll").PerformClick();
+                Assert.All(menu.Funds, x => Assert.True(x.Selected));
+            }
+        }
+
+        [Fact]
+        public void Stop_WhileSending_LeavesTheNextFileUnsentAndUnrenamed()
+        {
+            TestHost.Register();
+            TestHost.DeleteDir(ImportHelperBase.c_CommonImportDir);
+            using (var dialogs = new Dialogs())
+            using (var menu = new Menu())
+            {
+                // The server checks each deal number against every stored row, so the big first file takes seconds to send.
+                var spot = Spot("1_稳健一号_101_股票组合");
+                TestHost.Text(Path.Combine(spot, "a.csv"), new[] { DealTitles }.Concat(Enumerable.Range(1, 20000).Select(i => i + ",20240302,600000,买入,10,100,上交所")).ToArray());
+                var next = TestHost.Text(Path.Combine(spot, "b.csv"), DealTitles, "99999,20240302,600000,买入,10,100,上交所");
+                var row = menu.Row(1, 101);
+                menu.Tick(row);
+                var start = TestHost.Get<Button>(menu.View, "btnStart");
+                start.PerformClick();
+                TestHost.Pump(() => row.ImportDealCount > 0, 60000);
+                Assert.Equal("停止导入", start.Text);
+                start.PerformClick();
+                TestHost.Pump(() => !menu.View.Importing, 60000);
+
+                Assert.Equal(new[] { "ConfirmDialog", TestHost.Res("StopImport") }, dialogs.Seen);
+                Assert.True(File.Exists(next));
+                var sent = GContext.Get<LSControllerOP>().LS_历史数据导入_历史成交导入查询.Call(new LSINPUT_历史数据导入_历史成交导入查询 { FundId = 1, AssetId = 101 });
+                Assert.DoesNotContain(sent.JyDealimp, x => x.DealNo == "99999");
+                Assert.Equal("开始导入", start.Text);
+                Assert.True(start.Enabled);
+            }
+        }
+
+        [Fact]
         public void Closing_IsRefusedWithWarningWhileImporting()
         {
             TestHost.Register();
