@@ -11,9 +11,8 @@ namespace O.Menu.Manage.HistoryImport
     public class DealViewModel
     {
         /// <summary>
-        /// Backing value for ImportTime. It is assigned only in the constructor and the property
-        /// has no setter, so a record keeps the same stamp for its whole life. Grid edits and
-        /// property copies cannot change it.
+        /// Backing value for ImportTime. It is stamped in the constructor, and the setter is there
+        /// so that XmlSerializer writes the stamp and puts it back when a record is reloaded.
         /// </summary>
         string _importTime;//导入时间
 
@@ -31,12 +30,9 @@ namespace O.Menu.Manage.HistoryImport
             // settings. For example, 14:05:09 may show as "14:05:09" or "2:05:09 PM". Records
             // created on different days cannot be told apart by this value alone. The value is
             // stored as a formatted string rather than a DateTime, so sorting the column in the
-            // grid compares text, not clock order. XmlSerializer writes only properties it can
-            // both read and set, so the get-only ImportTime is left out of the XML despite its
-            // XmlAttribute mark. When a record is deserialized, this line runs again and records
-            // the time of loading, not the time of the first import. To keep the first stamp
-            // across serialization, the property would need a setter, and any setter would also
-            // have to accept the formatted string produced here.
+            // grid compares text, not clock order. When a record is deserialized, this line runs
+            // first and the stamp read from the XML then replaces it, so the time of the first
+            // import is kept.
             this._importTime = DateTime.Now.ToLongTimeString();
         }
 
@@ -204,7 +200,7 @@ namespace O.Menu.Manage.HistoryImport
         [System.ComponentModel.DisplayName("导入时间")]
         [System.ComponentModel.Browsable(true)]
         [ColumnWidth(80)]
-        public string ImportTime { get { return _importTime; } }
+        public string ImportTime { get { return _importTime; } set { _importTime = value; } }
 
         /// <summary>
         /// 市场名称

@@ -415,10 +415,11 @@ namespace O.Menu.Manage.HistoryImport
                             break;
                         case "DealTime":
                             string dealtime = dt.Rows[i][item.Value].ToString();
-                            // DateTime.Parse throws FormatException on a blank or unreadable time.
-                            // ToLongTimeString then formats the time in the current culture.
-                            DateTime temptime = DateTime.Parse(dealtime);
-                            dealtime = temptime.ToLongTimeString();
+                            // A time DateTime.TryParse reads is formatted by ToLongTimeString in the
+                            // current culture. A blank or unreadable one, such as "093015", is kept.
+                            DateTime temptime;
+                            if (DateTime.TryParse(dealtime, out temptime))
+                                dealtime = temptime.ToLongTimeString();
                             vm.DealTime = dealtime;
                             break;
                         case "InvestType":
@@ -536,8 +537,9 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     foreach (ColumnTemplateParam x in paramlist)
                     {
-                        // This branch does not skip template entries whose OutWordName is empty.
-                        // Any entry that reaches the Contains call needs a non-null OutWordName.
+                        // Template entries with an empty OutWordName are skipped, so unused fields
+                        // never match blank header cells.
+                        if (string.IsNullOrEmpty(x.OutWordName)) continue;
                         string rowtitle = dt.Rows[filerow - 1][i].ToString();
                         if ((x.WordName == "CapitalAccountNo") && (x.OutWordName.Contains("_")))
                         {
@@ -588,11 +590,12 @@ namespace O.Menu.Manage.HistoryImport
             }
 
             //兼容不定时出现的自创列
-            if (isSAndS && !dic.ContainsKey(ManageConst.CurrentBalance))
+            if (isSAndS && !dic.ContainsKey(ManageConst.CurrentBalance) && paramlist.Find(x => x.WordName == ManageConst.CurrentBalance).OutWordName.Split('+', '-').All(dic.ContainsKey))
             {
                 // The balance has no real column of its own here. The entry only makes the
                 // CurrentBalance case run for each row and lets the required-column check see a
-                // balance. The stored number is not a real column index.
+                // balance, once every column the formula names was found. The stored number is
+                // not a real column index.
                 dic[ManageConst.CurrentBalance] = dic.Count + 1;//余额列排在后面
             }
 
@@ -778,8 +781,8 @@ namespace O.Menu.Manage.HistoryImport
                 //第一个数字
                 var firstcolumn = sumArr[0];
                 double sum = 0;
-                // A blank first cell counts as 0. A name that is not a key in dic throws
-                // KeyNotFoundException, so every operand must have been matched to a header.
+                // A blank first cell counts as 0. Every operand has been matched to a header, or
+                // the file was turned down before the rows were read.
                 if (!string.IsNullOrWhiteSpace(dt.Rows[item][dic[firstcolumn]].ToString()))
                     sum = Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[item][dic[firstcolumn]].ToString()));
 

@@ -36,24 +36,27 @@ namespace O.Menu.Manage.HistoryImport
                     {
                         if (_instance == null)
                         {
-                            _instance = new HistoryFailDataService();
+                            // The instance is loaded in full before it is published, so another
+                            // thread never sees a half-loaded placeholder.
+                            var instance = new HistoryFailDataService();
                             // The file name carries the business date, so each business day reads
                             // and writes its own file in the log folder.
                             var configPath = Path.Combine(GContext.Get<IAppPath>().LogPath, GetXmlName());
                             try
                             {
-                                // Any failure, such as a missing file or bad XML, leaves _instance
+                                // Any failure, such as a missing file or bad XML, leaves instance
                                 // as the freshly constructed object with empty lists.
-                                _instance = FormHelper.XmlDeserializeObject<HistoryFailDataService>(File.ReadAllText(configPath));
+                                instance = FormHelper.XmlDeserializeObject<HistoryFailDataService>(File.ReadAllText(configPath));
                             }
                             catch
                             {
                                 // These lists replace the ones the constructor already created, so
                                 // each list is empty and not null.
-                                _instance.DealErrorList = new List<DealViewModel>();
-                                _instance.CapitalErrorList = new List<CapitalViewModel>();
-                                _instance.PositionErrorList = new List<PositionViewModel>();
+                                instance.DealErrorList = new List<DealViewModel>();
+                                instance.CapitalErrorList = new List<CapitalViewModel>();
+                                instance.PositionErrorList = new List<PositionViewModel>();
                             }
+                            _instance = instance;
                         }
                     }
                 }

@@ -84,9 +84,10 @@ namespace O.Menu.Manage.HistoryImport
             {
                 return string.Empty;
             }
-            // The file name must contain a dot. If it has none, LastIndexOf returns -1 and
-            // Substring throws.
+            // A name without a dot has no extension: the whole name is kept and the extension is
+            // empty.
             var index = file.Name.LastIndexOf(".");
+            if (index < 0) index = file.Name.Length;
             var newFileName = string.IsNullOrWhiteSpace(fileName) ? file.Name.Substring(0, index) : fileName;
             var extention = file.Name.Substring(index, file.Name.Length - index);
             // For "data.csv", an empty fileName keeps "data.csv". A fileName of "x" gives "x.csv".
@@ -108,6 +109,7 @@ namespace O.Menu.Manage.HistoryImport
                     newFile = new FileInfo(state);
                 }
                 file.MoveTo(state);
+                return state;
             }
             else
             {

@@ -131,6 +131,9 @@ namespace O.Menu.Manage.HistoryImport
                 // This resets _needStop, the task counters and every collection from the last run,
                 // so rows and errors from an earlier read don't leak into this one.
                 clearDictionary();
+                // The reading itself counts as one task until every folder is queued, so a folder
+                // task that ends early can't close the run.
+                _taskCount = 1;
                 _selectAssetList.Clear();
                 _selectAssetList.AddRange(paramIn);
                 _status = CNS_Status_File;
@@ -144,10 +147,10 @@ namespace O.Menu.Manage.HistoryImport
             lock (_async)
             {
                 // _isRunning is set without the check done in FileDataToList, so this assumes the
-                // read run has already ended. Both task counters start again from 0 for the import
-                // tasks.
+                // read run has already ended. Both task counters start again for the import tasks;
+                // ImportListData counts as one until it has queued them all.
                 _isRunning = true;
-                _taskCount = 0;
+                _taskCount = 1;
                 _endTaskCount = 0;
                 _status = CNS_Status_Import;
                 // Rejected rows have to reach HistoryFailDataService before the import starts.
@@ -283,7 +286,7 @@ namespace O.Menu.Manage.HistoryImport
                 if (theFolder == null)
                 {
                     // This returns before any task is queued, and the finally block then closes
-                    // the run with _taskCount at 0.
+                    // the run by ending the reading's own task.
                     return;
                 }
 
@@ -353,12 +356,9 @@ namespace O.Menu.Manage.HistoryImport
             }
             finally
             {
-                // If no folder produced a task, no task will ever call allPoolEnd(true), so the
-                // run has to be closed here or _isRunning would stay set.
-                if (_taskCount == 0)
-                {
-                    allPoolEnd(false);
-                }
+                // The reading's own task ends here, once every folder task is queued. If no folder
+                // produced a task, this closes the run, or _isRunning would stay set.
+                allPoolEnd(true);
             }
         }
         //往待加失败后缀的列表添加一个要修改名称的文件
@@ -400,12 +400,14 @@ namespace O.Menu.Manage.HistoryImport
             try
             {
                 // The earlier server data for every validated fund, asset, date and template is
-                // deleted before any new row is sent. If the delete fails, nothing is imported.
+                // deleted before any new row is sent. If the delete fails, nothing is imported and
+                // the run ends.
                 HistoryDelete();
             }
             catch (Exception ex)
             {
                 _async.CallView(_view.ExceptionHandler, ex);
+                allPoolEnd(true);
                 return;
             }
 
@@ -413,27 +415,27 @@ namespace O.Menu.Manage.HistoryImport
             _positionBatchId = 0;
             _capitalBatchId = 0;
 
-            if (_needStop) return;
+            if (_needStop) { allPoolEnd(true); return; }
             
             //优先放资金 =>持仓 =>成交.
             if (_futureCapitalDict.Count != 0 || _spotCapitalDict.Count != 0)
             {
                 newTaskPool(capitalTaskAll, null);
             }
-            if (_needStop) return;
+            if (_needStop) { allPoolEnd(true); return; }
             if (_futurePositionDict.Count != 0 || _spotPositionDict.Count != 0)
             {
                 newTaskPool(positionTaskAll, null);
             }
-            if (_needStop) return;
+            if (_needStop) { allPoolEnd(true); return; }
             if (_dealDict1.Count != 0)
             {
                 newTaskPool(dealTask, _dealDict1);
             }
 
-            // This passes false so it checks for completion only. If none of the dictionaries had
-            // data, this is what ends the import run.
-            allPoolEnd(false);
+            // Every import task is queued, so this method's own task ends. If none of the
+            // dictionaries had data, this is what ends the import run.
+            allPoolEnd(true);
         }
         public void UpdateErrorData()
         {
@@ -445,8 +447,8 @@ namespace O.Menu.Manage.HistoryImport
             {
                 foreach (HisFundAssetViewModel item in _selectAssetList)
                 {
-                    // Stored failures are removed by AssetId alone, whatever the FundId.
-                    HistoryFailDataService.Instance.DealErrorList.RemoveAll(x => x.AssetId == item.AssetId);
+                    // Stored failures are removed by FundId and AssetId.
+                    HistoryFailDataService.Instance.DealErrorList.RemoveAll(x => x.FundId == item.FundId && x.AssetId == item.AssetId);
                 }
                 HistoryFailDataService.Instance.DealErrorList.AddRange(_dealErrorList);
             }
@@ -454,7 +456,7 @@ namespace O.Menu.Manage.HistoryImport
             {
                 foreach (HisFundAssetViewModel item in _selectAssetList)
                 {
-                    HistoryFailDataService.Instance.PositionErrorList.RemoveAll(x => x.AssetId == item.AssetId);
+                    HistoryFailDataService.Instance.PositionErrorList.RemoveAll(x => x.FundId == item.FundId && x.AssetId == item.AssetId);
                 }
                 HistoryFailDataService.Instance.PositionErrorList.AddRange(_positionErrorList);
             }
@@ -462,7 +464,7 @@ namespace O.Menu.Manage.HistoryImport
             {
                 foreach (HisFundAssetViewModel item in _selectAssetList)
                 {
-                    HistoryFailDataService.Instance.CapitalErrorList.RemoveAll(x => x.AssetId == item.AssetId);
+                    HistoryFailDataService.Instance.CapitalErrorList.RemoveAll(x => x.FundId == item.FundId && x.AssetId == item.AssetId);
                 }
                 HistoryFailDataService.Instance.CapitalErrorList.AddRange(_capitalErrorList);
             }
@@ -1794,8 +1796,8 @@ namespace O.Menu.Manage.HistoryImport
         {
             lock (_async)
             {
-                // Only pool tasks pass true. Calls with false check for completion without
-                // counting a task, so with _taskCount at 0 they end a run that queued nothing.
+                // Pool tasks, and the reading or import method that queues them, pass true. Calls
+                // with false check for completion without counting a task.
                 _endTaskCount = endTask ? _endTaskCount + 1 : _endTaskCount;
 
                 // The run is finished only when every queued task has reported and a run is in
@@ -1824,8 +1826,9 @@ namespace O.Menu.Manage.HistoryImport
             lock (_async)
             {
                 // The counter is raised under the same lock as allPoolEnd, before the work item is
-                // queued. A task that finishes at once therefore can't see _taskCount equal to
-                // _endTaskCount while other tasks are still being queued.
+                // queued. The queuing method counts as a task until it is done, so a task that
+                // finishes at once can't see _taskCount equal to _endTaskCount while other tasks
+                // are still being queued.
                 _taskCount += 1;
                 ThreadPool.QueueUserWorkItem(task, paramIn);
             }
@@ -1867,8 +1870,7 @@ namespace O.Menu.Manage.HistoryImport
                         newDirectory = DataImportConvertHelper.AppendSuffix(new FileInfo(notNPOIFile), suffix);
                         if (needMove && !string.IsNullOrEmpty(newDirectory))
                         {
-                            HistoryImportHelper.MoveFile(file.Directory.Parent.FullName + @"\" + O.Common.Public.Consts.BusinessLayerConsts.CNSHisBackUpDirName,
-                                new FileInfo(newDirectory), "");
+                            HistoryImportHelper.MoveFile(directoryPath, new FileInfo(newDirectory), "");
                         }
                     }
                 }

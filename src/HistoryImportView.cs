@@ -229,9 +229,8 @@ namespace O.Menu.Manage.HistoryImport
             _dealData.Clear();
             _dealData.AddRange(dataSource);
             gridDeal.TotalCount = _dealData.Count;
-            // Only status '2' counts as failed, so rows still at '0' (not imported) are counted as
-            // successes here.
-            gridDeal.SuccessCount = _dealData.Count(x => x.ProcessStatus != '2');
+            // Only status '1' counts as a success; rows still at '0' (not imported) are not.
+            gridDeal.SuccessCount = _dealData.Count(x => x.ProcessStatus == '1');
             gridDeal.RefreshData();
             gridDeal.HideLoadingPanel();
         }
@@ -254,7 +253,7 @@ namespace O.Menu.Manage.HistoryImport
             _positionData.Clear();
             _positionData.AddRange(dataSource);
             gridPosition.TotalCount = _positionData.Count;
-            gridPosition.SuccessCount = _positionData.Count(x => x.ProcessStatus != '2');
+            gridPosition.SuccessCount = _positionData.Count(x => x.ProcessStatus == '1');
             gridPosition.RefreshData();
             gridPosition.HideLoadingPanel();
         }
@@ -277,7 +276,7 @@ namespace O.Menu.Manage.HistoryImport
             _capitalData.Clear();
             _capitalData.AddRange(dataSource);
             gridCapital.TotalCount = _capitalData.Count;
-            gridCapital.SuccessCount = _capitalData.Count(x => x.ProcessStatus != '2');
+            gridCapital.SuccessCount = _capitalData.Count(x => x.ProcessStatus == '1');
             gridCapital.RefreshData();
             gridCapital.HideLoadingPanel();
         }

@@ -288,12 +288,12 @@ namespace O.Menu.Manage.HistoryImport
                                 case "买卖方向":
                                     model.BsDirection = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     break;
-                                case "资金账户"://会传部分字段
-                                    if (entry.Contains("资金账户"))
+                                case "资金账户": case "资金账户_0": case "资金账户_1"://会传部分字段
+                                    if (entry.Contains("_0"))
                                     {
                                         template = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
-                                    if (entry.Contains("交易账户"))
+                                    if (entry.Contains("_1"))
                                     {
                                         template1 = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
@@ -644,12 +644,12 @@ namespace O.Menu.Manage.HistoryImport
                                         exportFlag = true;
                                     }
                                     break;
-                                case "资金账户"://会传部分字段
-                                    if (entry.Contains("资金账户"))
+                                case "资金账户": case "资金账户_0": case "资金账户_1"://会传部分字段
+                                    if (entry.Contains("_0"))
                                     {
                                         template = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
-                                    if (entry.Contains("交易账户"))
+                                    if (entry.Contains("_1"))
                                     {
                                         template1 = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }

@@ -39,9 +39,9 @@ namespace O.Menu.Manage.HistoryImport
             int totalline = strArr.Count();
 
             #region 对应项
-            // The header scan starts at index filerow - 1, so it mixes the row number with a
-            // column offset; columns before that index are never matched.
-            for (int column = filerow - 1; column != proArr.Count(); ++column)
+            // The header scan starts at the template's 1-based first column, columnrow; columns
+            // before it are never matched.
+            for (int column = columnrow - 1; column != proArr.Count(); ++column)
             {
                 foreach (ColumnTemplateParam q in templateParam)
                 {
@@ -85,7 +85,7 @@ namespace O.Menu.Manage.HistoryImport
             // Only the last line is checked for a totals marker; if one is found it is excluded
             // from the data rows.
             string[] lastTitle = strArr[totalline - 1].Split('\t');
-            for (int col = filerow - 1; col != lastTitle.Count(); ++col)
+            for (int col = columnrow - 1; col != lastTitle.Count(); ++col)
             {
                 string row = lastTitle[col];
                 if (DataImportConvertHelperEx.ContainSummary(row))
@@ -99,20 +99,21 @@ namespace O.Menu.Manage.HistoryImport
             // 0-based. The loop runs up to endrow, which excludes any totals line.
             for (int i = filerow; i != endrow; ++i)
             {
+                if (string.IsNullOrWhiteSpace(strArr[i])) continue;
                 string[] tempString = strArr[i].Split('\t');
                 PositionViewModel model = new PositionViewModel();
                 foreach (var kv in dic)
                 {
                     int colum = kv.Value;
-                    // A blank cell at index filerow - 1 is taken to mean the data row is shifted
-                    // one column right of the header, so every mapped index is moved by one.
-                    if (string.IsNullOrWhiteSpace(tempString[filerow - 1]))
+                    // A blank cell at the first column, columnrow - 1, is taken to mean the data
+                    // row is shifted one column right of the header, so every mapped index is
+                    // moved by one.
+                    if (string.IsNullOrWhiteSpace(tempString.ElementAtOrDefault(columnrow - 1)))
                     {
                         colum++;
                     }
-                    // A row with fewer cells than the mapped index throws here; rows are not
-                    // length-checked.
-                    string value = tempString[colum];
+                    // A cell past the end of a short row reads as null and is skipped.
+                    string value = tempString.ElementAtOrDefault(colum);
                     if (value == null) continue;
                     switch (kv.Key)
                     {
@@ -168,7 +169,7 @@ namespace O.Menu.Manage.HistoryImport
             int totalline = strArr.Count();
 
             #region 对应项
-            for (int column = filerow - 1; column != proArr.Count(); ++column)
+            for (int column = columnrow - 1; column != proArr.Count(); ++column)
             {
                 foreach (ColumnTemplateParam q in templateParam)
                 {
@@ -229,7 +230,7 @@ namespace O.Menu.Manage.HistoryImport
             int endrow = strArr.Count();
             bool haveSummaryRow = false;
             string[] lastTitle = strArr[totalline - 1].Split('\t');
-            for (int col = filerow - 1; col != lastTitle.Count(); ++col)
+            for (int col = columnrow - 1; col != lastTitle.Count(); ++col)
             {
                 string row = lastTitle[col];
                 if (DataImportConvertHelperEx.ContainSummary(row))
@@ -241,6 +242,7 @@ namespace O.Menu.Manage.HistoryImport
 
             for (int i = filerow; i != endrow; ++i)
             {
+                if (string.IsNullOrWhiteSpace(strArr[i])) continue;
                 string[] tempString = strArr[i].Split('\t');
                 DealViewModel model = new DealViewModel();
                 string direction = string.Empty;
@@ -248,11 +250,11 @@ namespace O.Menu.Manage.HistoryImport
                 foreach (var kv in dic)
                 {
                     int colum = kv.Value;
-                    if (string.IsNullOrWhiteSpace(tempString[filerow - 1]))
+                    if (string.IsNullOrWhiteSpace(tempString.ElementAtOrDefault(columnrow - 1)))
                     {
                         colum++;
                     }
-                    string value = tempString[colum];
+                    string value = tempString.ElementAtOrDefault(colum);
                     if (value == null) continue;
                     switch (kv.Key)
                     {
@@ -293,9 +295,9 @@ namespace O.Menu.Manage.HistoryImport
                         case "HandlingFee": string data12 = value; model.HandlingFee = ImportHelperBase.RemoveSpecialChar(data12); break;
                         case "ManagementFee": string data15 = value; model.ManagementFee = ImportHelperBase.RemoveSpecialChar(data15); break;
                         case "CollectingFee": string data16 = value; model.CollectingFee = ImportHelperBase.RemoveSpecialChar(data16); break;
-                        // A time cell that DateTime.Parse cannot read throws and aborts the whole
-                        // file.
-                        case "DealTime": string data17 = DateTime.Parse(value).ToLongTimeString(); model.DealTime = data17; break;
+                        // A time cell that DateTime.TryParse cannot read, such as a blank or
+                        // "093015", is kept as it is.
+                        case "DealTime": DateTime time17; string data17 = DateTime.TryParse(value, out time17) ? time17.ToLongTimeString() : value; model.DealTime = data17; break;
                         case "InvestType": string data18 = value; model.InvestType = ImportHelperBase.RemoveSpecialChar(data18); break;
                         case "SettlementFee": string data19 = value; model.SettlementFee = ImportHelperBase.RemoveSpecialChar(data19); break;
                         case "DeliveryFee": string data20 = value; model.DeliveryFee = ImportHelperBase.RemoveSpecialChar(data20); break;
@@ -352,7 +354,7 @@ namespace O.Menu.Manage.HistoryImport
                 // be mapped to a column index for TxtCapitalAviAndPai.
                 List<ColumnTemplateParam> divList = DataImportConvertHelperEx.DivideField(capitalParam,"CurrentBalance");
           
-                for (int column = filerow - 1; column != proArr.Count(); ++column)
+                for (int column = columnrow - 1; column != proArr.Count(); ++column)
                 {
                     foreach (ColumnTemplateParam q in divList)
                     {
@@ -388,10 +390,11 @@ namespace O.Menu.Manage.HistoryImport
             }
             else
             {
-                for (int column = filerow - 1; column != proArr.Count(); ++column)
+                for (int column = columnrow - 1; column != proArr.Count(); ++column)
                     {
                         foreach (ColumnTemplateParam q in capitalParam)
                         {
+                            if (string.IsNullOrEmpty(q.OutWordName)) continue;
                             string value = proArr[column];
 
                             //特殊项目（资金账户（沪，新））处理
@@ -430,9 +433,10 @@ namespace O.Menu.Manage.HistoryImport
 
             #region  check 必要项目  
             // With an expression-based CurrentBalance there is no single source column, so a
-            // placeholder index is added only to pass the required-column check. The value is
-            // computed per row from the expression, not read from this index.
-            if (isSumAndSubtraction && !dic.ContainsKey("CurrentBalance"))
+            // placeholder index is added only to pass the required-column check, and only when
+            // every column the expression names was found. The value is computed per row from
+            // the expression, not read from this index.
+            if (isSumAndSubtraction && !dic.ContainsKey("CurrentBalance") && capitalParam.Find(q => q.WordName == "CurrentBalance").OutWordName.Split('+', '-').All(dic.ContainsKey))
                 dic["CurrentBalance"] = dic.Count + 1;
             string strMessage = string.Empty;
             if (!ImportBizCommon.ContainMustColumn(dic, 3, ImportBusinessType.History, ref strMessage, false))
@@ -446,7 +450,7 @@ namespace O.Menu.Manage.HistoryImport
             int endrow = strArr.Count();
             bool haveSummaryRow = false;
             string[] lastTitle = strArr[totalline - 1].Split('\t');
-            for (int col = filerow - 1; col != lastTitle.Count(); ++col)
+            for (int col = columnrow - 1; col != lastTitle.Count(); ++col)
             {
                 string row = lastTitle[col];
                 if (DataImportConvertHelperEx.ContainSummary(row))
@@ -458,6 +462,7 @@ namespace O.Menu.Manage.HistoryImport
 
             for (int i = filerow; i != endrow; ++i)
             {
+                if (string.IsNullOrWhiteSpace(strArr[i])) continue;
                 string[] tempString = strArr[i].Split('\t');
                 CapitalViewModel model = new CapitalViewModel();
                 string direction = string.Empty;
@@ -466,16 +471,15 @@ namespace O.Menu.Manage.HistoryImport
                 foreach (var kv in dic)
                 {
                     int colum = kv.Value;
-                    if (string.IsNullOrWhiteSpace(tempString[filerow - 1]))
+                    if (string.IsNullOrWhiteSpace(tempString.ElementAtOrDefault(columnrow - 1)))
                     {
                         colum++;
                     }
-                    // A column index equal to dic.Count is treated as the placeholder and yields
-                    // "0" rather than indexing the row. This only lines up while the placeholder
-                    // was dic.Count + 1 before being added, i.e. equal to the final count.
+                    // The expression balance's placeholder index is not a real column, so it
+                    // yields "0" rather than indexing the row.
                     string value = "0";
-                    if (colum != dic.Count)
-                        value = tempString[colum];
+                    if (!(isSumAndSubtraction && kv.Key == "CurrentBalance"))
+                        value = tempString.ElementAtOrDefault(colum);
                     // && binds tighter than ||, so this reads (expression balance) or (value is
                     // not null). The computed balance is always processed even when the cell was
                     // skipped.

@@ -84,8 +84,14 @@ namespace ImportTests
 
             // A rebuild drops an empty folder no relation names any more.
             var stale = Directory.CreateDirectory(Path.Combine(TestHost.OrgDir, "9_旧产品_901_旧组合", "现货")).Parent.FullName;
+            // ... and archives what the archive root holds per asset folder into Dummy\Import\<file date>, dated today.
+            var archived = TestHost.Text(Path.Combine(ImportHelperBase.c_CommonImportDir, "历史数据导入BackUp", "1_稳健一号", "101_股票组合", "现货", "old.csv"), "old");
+            File.SetLastWriteTime(archived, new DateTime(2024, 3, 2));
             Assert.True(HistoryImportHelper.Initialization(relations, true));
             Assert.False(Directory.Exists(stale));
+            Assert.False(File.Exists(archived));
+            Assert.True(File.Exists(Path.Combine(ImportHelperBase.c_CommonImportDir, "Dummy", "Import", "20240302", "1_稳健一号", "101_股票组合", "现货",
+                "old" + DateTime.Now.ToString("yyyyMMdd") + ".csv")));
 
             var backup = Path.Combine(asset, "历史数据导入BackUp");
             TestHost.Text(Path.Combine(backup, "a_成功.csv"), "old");

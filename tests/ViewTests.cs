@@ -67,10 +67,13 @@ namespace ImportTests
                     "1002,20240302,000001,卖出,12,200,深交所", "1003,20240302,600001,买入,9,100,火星所", ",20240302,600002,买入,9,100,上交所", "合计,,,,,500,");
                 TestHost.Text(Path.Combine(spot, "positions.txt"), "业务日期\t证券代码\t当前数量\t市场名称", "20240302\t600000\t100\t上交所");
                 TestHost.Text(Path.Combine(spot, "cash.csv"), "业务日期,资金余额,资金账户", "20240302,1000.5,A1", "20240302,12345678901234567890,A2");
+                // A stored cash failure of fund 2's fund-level entry stays when fund 1's (also asset -1) is imported.
+                HistoryFailDataService.Instance.CapitalErrorList.Add(new CapitalViewModel { FundId = 2, AssetId = -1 });
                 var row = menu.Row(1, 101);
                 menu.Focus(row);
-                menu.Tick(row);
+                menu.Tick(row, menu.Row(1, -1));
                 menu.Start();
+                Assert.Equal(1, HistoryFailDataService.Instance.CapitalErrorList.RemoveAll(x => x.FundId == 2 && x.AssetId == -1));
 
                 // The empty 期货 folder is an error the user confirms; nothing else asks.
                 Assert.Equal(new[] { "ConfirmDialog" }, dialogs.Seen);
@@ -86,6 +89,33 @@ namespace ImportTests
                 Assert.Equal(new[] { ":2", "1002:1", "1003:2", "123457000000:1" }, deals.Select(x => x.DealNo + ":" + x.ProcessStatus).OrderBy(x => x));
                 Assert.Equal(new[] { "1000.5:1", "12345678901234567890:2" }, cash.Select(x => x.CurrentBalance + ":" + x.ProcessStatus).OrderBy(x => x));
                 Assert.Equal('1', TestHost.Get<List<PositionViewModel>>(menu.View, "_positionData").Single().ProcessStatus);
+            }
+        }
+
+        [Fact]
+        public void ImportRun_DeleteOfEarlierDataFails_ShowsItAndEndsTheRun()
+        {
+            TestHost.Register();
+            TestHost.DeleteDir(ImportHelperBase.c_CommonImportDir);
+            var server = GContext.Get<LSControllerOP>();
+            var down = true;
+            // On the first 确定 the server goes away, so the delete of earlier data throws.
+            using (var dialogs = new Dialogs(form => { if (down && form.GetType().Name.StartsWith("ConfirmDialog")) GContext.Register<LSControllerOP>(null); return DialogResult.OK; }))
+            using (var menu = new Menu())
+            {
+                var deals = TestHost.Text(Path.Combine(Spot("1_稳健一号_101_股票组合"), "deals.csv"), DealTitles, "1001,20240302,600000,买入,10,100,上交所");
+                menu.Tick(menu.Row(1, 101));
+                menu.Start();
+                down = false;
+                GContext.Register(server);
+                Assert.False(menu.View.Importing);
+                Assert.Equal(2, dialogs.Seen.Count);
+                Assert.True(File.Exists(deals));
+
+                // The next run is not ignored.
+                menu.Start();
+                Assert.False(File.Exists(deals));
+                Assert.Equal(1, menu.Row(1, 101).ImportDealCount);
             }
         }
 
