@@ -31,9 +31,8 @@ namespace O.Menu.Manage.HistoryImport
         /// <returns></returns>
         public List<HistoryLogViewModel> GetHistoryLogList()
         {
-            List<LSOUTPUT_历史数据导入_导入日志查询> rs = null;
             // The argument -1 is passed as is; the query takes no other filter from this method.
-            rs = _controllerOP.LS_历史数据导入_导入日志查询.Call(-1);
+            List<LSOUTPUT_历史数据导入_导入日志查询> rs = _controllerOP.LS_历史数据导入_导入日志查询.Call(-1);
             // A null result from the log query would throw here; an empty list gives an empty
             // result.
             return rs.Select(x => new HistoryLogViewModel(x)).ToList();
@@ -60,7 +59,6 @@ namespace O.Menu.Manage.HistoryImport
             {
                 // Rows are appended to the list already held by the input object, in the same
                 // order as dealData.
-                var list = input.DealIn;
                 var item = new jy_odeal_in
                 {
                     DealNo = x.DealNo,
@@ -86,13 +84,12 @@ namespace O.Menu.Manage.HistoryImport
                     FeeJsfw = ConvertHelper.ToDouble(x.SettlementFee),
                     FeeJg = ConvertHelper.ToDouble(x.DeliveryFee)
                 };
-                list.Add(item);
+                input.DealIn.Add(item);
             });
             var rs = _controllerOP.LS_历史数据导入_历史成交导入.Call(input);
-            var outData = rs.DealOut;
             // Only the rows the service returns in DealOut are mapped back, so the result need not
             // match the input row for row.
-            return outData.Select(x => new DealImportOut(x)).ToList();
+            return rs.DealOut.Select(x => new DealImportOut(x)).ToList();
         }
 
         /// <summary>
@@ -112,7 +109,6 @@ namespace O.Menu.Manage.HistoryImport
             input.ImportFile = positionData[0].FilePath;
             positionData.ForEach(x =>
             {
-                var list = input.UnitstockIn;
                 var item = new jy_ounitstock_in
                 {
                     TradeDate = DataImportConvertHelperEx.DateToInt32(x.BusinessDate),
@@ -128,11 +124,10 @@ namespace O.Menu.Manage.HistoryImport
                     FullPrice = ConvertHelper.ToDouble(x.FullPriceCost),
                     MarketName = ConvertHelper.ConvertToString(x.MarketName)
                 };
-                list.Add(item);
+                input.UnitstockIn.Add(item);
             });
             var rs = _controllerOP.LS_历史数据导入_历史持仓导入.Call(input);
-            var outData = rs.UnitstockOut;
-            return outData.Select(x => new PositionImportOut(x)).ToList();
+            return rs.UnitstockOut.Select(x => new PositionImportOut(x)).ToList();
         }
 
         /// <summary>
@@ -152,7 +147,6 @@ namespace O.Menu.Manage.HistoryImport
             input.ImportFile = capitalData[0].FilePath;
             capitalData.ForEach(x =>
             {
-                var list = input.FundIn;
                 var item = new jy_ofund_in
                 {
                     TradeDate = DataImportConvertHelperEx.DateToInt32(x.BusinessDate),
@@ -170,11 +164,10 @@ namespace O.Menu.Manage.HistoryImport
                     TotalAssetImportFlag = x.TotalValueFlag ? '1' : '0',
                     TotalUnitBonusImportFlag = x.TotalUnitDividendsFlag ? '1' : '0',
                 };
-                list.Add(item);
+                input.FundIn.Add(item);
             });
             var rs = _controllerOP.LS_历史数据导入_历史资金导入.Call(input);
-            var outData = rs.FundOut;
-            return outData.Select(x => new CapitalImportOut(x)).ToList();
+            return rs.FundOut.Select(x => new CapitalImportOut(x)).ToList();
         }
 
         /// <summary>
@@ -187,14 +180,14 @@ namespace O.Menu.Manage.HistoryImport
         {
             // Reads back already imported deals for one fund and asset unit and turns numbers into
             // display text.
-            var x = _controllerOP.LS_历史数据导入_历史成交导入查询.Call(new LSINPUT_历史数据导入_历史成交导入查询
+            var output = _controllerOP.LS_历史数据导入_历史成交导入查询.Call(new LSINPUT_历史数据导入_历史成交导入查询
             {
                 FundId = fundId,
                 AssetId = assetId,
             });
 
             var dealData = new List<DealViewModel>();
-            x.JyDealimp.ForEach(item => dealData.Add(new DealViewModel
+            output.JyDealimp.ForEach(item => dealData.Add(new DealViewModel
                     {
                         FundId = item.FundId,
                         AssetId = item.AssetId,
@@ -237,13 +230,13 @@ namespace O.Menu.Manage.HistoryImport
         {
             // Reads back imported positions for one fund and asset unit, formatting dates and
             // numbers for display.
-            var x = _controllerOP.LS_历史数据导入_历史持仓导入查询.Call(new LSINPUT_历史数据导入_历史持仓导入查询
+            var output = _controllerOP.LS_历史数据导入_历史持仓导入查询.Call(new LSINPUT_历史数据导入_历史持仓导入查询
             {
                 FundId = fundId,
                 AssetId = assetId,
             });
             var positionData = new List<PositionViewModel>();
-            x.JyStockimp.ForEach(item => positionData.Add(new PositionViewModel
+            output.JyStockimp.ForEach(item => positionData.Add(new PositionViewModel
                 {
                     StockholderId = item.StockholderId,
                     FundId = item.FundId,
@@ -272,9 +265,9 @@ namespace O.Menu.Manage.HistoryImport
         /// </summary>
         public List<CapitalViewModel> GetCapitalData(int fundId, int assetId)
         {
-            var o = _controllerOP.LS_历史数据导入_历史资金导入查询.Call(new LSINPUT_历史数据导入_历史资金导入查询 { FundId = fundId, AssetId = assetId });
+            var output = _controllerOP.LS_历史数据导入_历史资金导入查询.Call(new LSINPUT_历史数据导入_历史资金导入查询 { FundId = fundId, AssetId = assetId });
             var result = new List<CapitalViewModel>();
-            o.JyFundimp.ForEach(x => result.Add(new CapitalViewModel
+            output.JyFundimp.ForEach(x => result.Add(new CapitalViewModel
             {
                 FundId = x.FundId,
                 AssetId = x.AssetId,

@@ -14,14 +14,14 @@ namespace O.Menu.Manage.HistoryImport
         private HistoryLogView _historyLogView;
         public HistoryImport()
         {
-            bool _animation = false;
+            bool animation = false;
             bool parentAnimation = false;
             // The static OAnimationWinControl.IsAnimationShow flag is raised only while
             // InitializeComponent runs, and only when this control does not already report
             // animation. It is set back to false afterwards, not to its earlier value.
             if (!OAnimationWinControl.IsShowAnimation(this))
             {
-                _animation = true;
+                animation = true;
                 OAnimationWinControl.IsAnimationShow = true;
                 if(this.Parent != null)
                 {
@@ -35,7 +35,7 @@ namespace O.Menu.Manage.HistoryImport
 
             InitializeComponent();
 
-            if (_animation)
+            if (animation)
             {
                 OAnimationWinControl.IsAnimationShow = false;
             }

@@ -35,7 +35,7 @@ namespace O.Menu.Manage.HistoryImport
         private bool _needStop;
         private List<HistoryTemplateRelation> _relationList;
         private List<HisFundAssetViewModel> _selectAssetList = new List<HisFundAssetViewModel>();
-        private Dictionary<string, List<DealViewModel>> _dealDict1=new Dictionary<string,List<DealViewModel>> ();
+        private Dictionary<string, List<DealViewModel>> _dealDict=new Dictionary<string,List<DealViewModel>> ();
         private Dictionary<string, List<PositionViewModel>> _spotPositionDict = new Dictionary<string, List<PositionViewModel>>();
         private Dictionary<string, List<PositionViewModel>> _futurePositionDict = new Dictionary<string, List<PositionViewModel>>();
         private Dictionary<string, List<CapitalViewModel>> _spotCapitalDict = new Dictionary<string, List<CapitalViewModel>>();
@@ -71,7 +71,7 @@ namespace O.Menu.Manage.HistoryImport
             _async = new AsyncManager(view.ExceptionHandler);
             _service = new DataService();
             _templateService = new TemplateService();
-            _dealDict1 = new Dictionary<string, List<DealViewModel>>();
+            _dealDict = new Dictionary<string, List<DealViewModel>>();
             _spotPositionDict = new Dictionary<string, List<PositionViewModel>>();
             _futurePositionDict = new Dictionary<string, List<PositionViewModel>>();
             _spotCapitalDict = new Dictionary<string, List<CapitalViewModel>>();
@@ -335,7 +335,7 @@ namespace O.Menu.Manage.HistoryImport
                             foreach (DirectoryInfo spotdir in spotDirs)
                             {
                                 if (_needStop) return;
-                                if (dictionaryIsRight(spotdir, relationList))
+                                if (directoryIsRight(spotdir, relationList))
                                     newTaskPool(spotToListInPool, spotdir);
                             }
                         }
@@ -346,7 +346,7 @@ namespace O.Menu.Manage.HistoryImport
                             foreach (DirectoryInfo futuredir in futureDirs)
                             {
                                 if (_needStop) return;
-                                if (dictionaryIsRight(futuredir, relationList))
+                                if (directoryIsRight(futuredir, relationList))
                                     newTaskPool(futureToListInPool, futuredir);
                             }
                         }
@@ -428,9 +428,9 @@ namespace O.Menu.Manage.HistoryImport
                 newTaskPool(positionTaskAll, null);
             }
             if (_needStop) { allPoolEnd(true); return; }
-            if (_dealDict1.Count != 0)
+            if (_dealDict.Count != 0)
             {
-                newTaskPool(dealTask, _dealDict1);
+                newTaskPool(dealTask, _dealDict);
             }
 
             // Every import task is queued, so this method's own task ends. If none of the
@@ -475,7 +475,6 @@ namespace O.Menu.Manage.HistoryImport
         {
             var dealDict = objData as Dictionary<string, List<DealViewModel>>;
             //调用存储过程批量导入
-            dealDict.Values.Sum(temp => temp.Count);  //计算总数
             // Files are grouped by the AssetId of their first row. A file list is only added to
             // the dictionary after validation left it non-empty, so Value[0] exists.
             var data = from temp in dealDict  //导入分组排序
@@ -677,11 +676,11 @@ namespace O.Menu.Manage.HistoryImport
                             return;
 
                         //导入成交数据
-                        lock (_dealDict1)
+                        lock (_dealDict)
                         {
                             // This is keyed by full path, so the same file read twice in one run
                             // would throw here. The outer catch would then report the folder.
-                            _dealDict1.Add(fileInfo.FullName, dealList);
+                            _dealDict.Add(fileInfo.FullName, dealList);
                         }
                         lock (_dataCountDict)
                         {
@@ -1031,53 +1030,53 @@ namespace O.Menu.Manage.HistoryImport
             }
 
             List<DealViewModel> tempList = new List<DealViewModel>();
-            foreach (DealViewModel index in dealList)
+            foreach (DealViewModel deal in dealList)
             {
-                if (string.IsNullOrWhiteSpace(index.DealNo))
+                if (string.IsNullOrWhiteSpace(deal.DealNo))
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealNoNotNull);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealNoNotNull);
+                    tempList.Add(deal);
                 }
-                else if (index.DealNo == "0")
+                else if (deal.DealNo == "0")
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealNoNot0);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealNoNot0);
+                    tempList.Add(deal);
                 }
-                else if (index.DealNo.Contains("."))
+                else if (deal.DealNo.Contains("."))
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealNoNotDecimal);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealNoNotDecimal);
+                    tempList.Add(deal);
                 }
-                else if (string.IsNullOrWhiteSpace(index.ReportCode))
+                else if (string.IsNullOrWhiteSpace(deal.ReportCode))
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.ReportCodeNotNull);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.ReportCodeNotNull);
+                    tempList.Add(deal);
                 }
-                else if (string.IsNullOrWhiteSpace(index.EntrustDirection))
+                else if (string.IsNullOrWhiteSpace(deal.EntrustDirection))
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.EntrustDirectionMustNotNull);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.EntrustDirectionMustNotNull);
+                    tempList.Add(deal);
                 }
-                else if (string.IsNullOrWhiteSpace(index.DealPrice))
+                else if (string.IsNullOrWhiteSpace(deal.DealPrice))
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealPriceNotNull);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealPriceNotNull);
+                    tempList.Add(deal);
                 }
-                else if (string.IsNullOrWhiteSpace(index.DealAmount))
+                else if (string.IsNullOrWhiteSpace(deal.DealAmount))
                 {
-                    index.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealAmountNotNull);
-                    tempList.Add(index);
+                    deal.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.DealAmountNotNull);
+                    tempList.Add(deal);
                 }
                 else//校验通过
                 {
-                    UpdateActionTypeDict(index.FundId, index.AssetId, index.DealDate, index.TemplateId, 1);
+                    UpdateActionTypeDict(deal.FundId, deal.AssetId, deal.DealDate, deal.TemplateId, 1);
                 }
             }
             if (tempList.Count > 0)
             {
-                foreach (DealViewModel index in tempList)
+                foreach (DealViewModel rejected in tempList)
                 {
-                    dealList.Remove(index);
+                    dealList.Remove(rejected);
                 }
                 lock (_dealErrorList)
                 {
@@ -1102,10 +1101,10 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     // Spot rows are duplicates when code, name, market, holder and business date
                     // all match. Every copy is rejected, not only the later ones.
-                    if (positionList.Count(index =>
-                        index.RepordCode == position.RepordCode && index.StockName == position.StockName &&
-                        index.MarketName == position.MarketName && index.StockholderId == position.StockholderId
-                        && index.BusinessDate == position.BusinessDate) > 1)
+                    if (positionList.Count(other =>
+                        other.RepordCode == position.RepordCode && other.StockName == position.StockName &&
+                        other.MarketName == position.MarketName && other.StockholderId == position.StockholderId
+                        && other.BusinessDate == position.BusinessDate) > 1)
                     {
                         position.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.PositionNotUnique);
                         tempList.Add(position);
@@ -1114,10 +1113,10 @@ namespace O.Menu.Manage.HistoryImport
                 }
                 else if (string.IsNullOrWhiteSpace(position.StockholderId))
                 {
-                    if (positionList.Count(index =>
-                    index.RepordCode == position.RepordCode && index.InvestType == position.InvestType &&
-                    index.PositionType == position.PositionType
-                    && index.BusinessDate == position.BusinessDate) > 1)
+                    if (positionList.Count(other =>
+                    other.RepordCode == position.RepordCode && other.InvestType == position.InvestType &&
+                    other.PositionType == position.PositionType
+                    && other.BusinessDate == position.BusinessDate) > 1)
                     {
                         position.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData,
                                                            Resources.PositionNotUniqueInvestType);
@@ -1127,10 +1126,10 @@ namespace O.Menu.Manage.HistoryImport
                 }
                 else
                 {
-                    if (positionList.Count(index =>
-                    index.RepordCode == position.RepordCode && index.StockholderId == position.StockholderId &&
-                    index.PositionType == position.PositionType
-                    && index.BusinessDate == position.BusinessDate) > 1)
+                    if (positionList.Count(other =>
+                    other.RepordCode == position.RepordCode && other.StockholderId == position.StockholderId &&
+                    other.PositionType == position.PositionType
+                    && other.BusinessDate == position.BusinessDate) > 1)
                     {
                         position.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.PositionNotUnique);
                         tempList.Add(position);
@@ -1140,9 +1139,9 @@ namespace O.Menu.Manage.HistoryImport
                     // in its own right. A row can fail on either key.
                     if (!string.IsNullOrWhiteSpace(position.InvestType))
                     {
-                        if (positionList.Count(index =>
-                        index.RepordCode == position.RepordCode && index.InvestType == position.InvestType && index.PositionType == position.PositionType
-                        && index.BusinessDate == position.BusinessDate) > 1)
+                        if (positionList.Count(other =>
+                        other.RepordCode == position.RepordCode && other.InvestType == position.InvestType && other.PositionType == position.PositionType
+                        && other.BusinessDate == position.BusinessDate) > 1)
                         {
                             position.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.PositionNotUniqueBoth);
                             tempList.Add(position);
@@ -1174,9 +1173,9 @@ namespace O.Menu.Manage.HistoryImport
             }
             if (tempList.Count > 0)
             {
-                foreach (PositionViewModel index in tempList)
+                foreach (PositionViewModel rejected in tempList)
                 {
-                    positionList.Remove(index);
+                    positionList.Remove(rejected);
                 }
                 lock (_positionErrorList)
                 {
@@ -1200,9 +1199,9 @@ namespace O.Menu.Manage.HistoryImport
                     capital.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData, Resources.CapitalHistotyBusinessDateNotNull);
                     tempList.Add(capital);
                 }
-                else if (capitalList.Count(index =>
-                        index.CapitalAccountNo == capital.CapitalAccountNo && index.AssetId == capital.AssetId &&
-                        index.BusinessDate == capital.BusinessDate) > 1)
+                else if (capitalList.Count(other =>
+                        other.CapitalAccountNo == capital.CapitalAccountNo && other.AssetId == capital.AssetId &&
+                        other.BusinessDate == capital.BusinessDate) > 1)
                 {
                     capital.ErrorInfo = string.Format("{0}:{1}", Resources.FailValidateData,
                                                        Resources.CapitalNotUnique);
@@ -1228,9 +1227,9 @@ namespace O.Menu.Manage.HistoryImport
             }
             if (tempList.Count > 0)
             {
-                foreach (CapitalViewModel index in tempList)
+                foreach (CapitalViewModel rejected in tempList)
                 {
-                    capitalList.Remove(index);
+                    capitalList.Remove(rejected);
                 }
                 lock (_capitalErrorList)
                 {
@@ -1329,7 +1328,7 @@ namespace O.Menu.Manage.HistoryImport
                             }
                             // Only failures whose date matches the current batch are counted,
                             // since the server's reply is keyed by trade date.
-                            int dataCount = error.Count(item1 => item1.ErrorNo != 0 && item1.DealDate.ToString() == item.DealDate);
+                            int dataCount = error.Count(result => result.ErrorNo != 0 && result.DealDate.ToString() == item.DealDate);
                             failCount += dataCount;
                             _view.ImportDealCallback(item.FundId, item.AssetId, tempData.Count);
                             tempData.Clear();
@@ -1388,7 +1387,7 @@ namespace O.Menu.Manage.HistoryImport
                             {
                                 _positionBatchId = error[0].BatchId;
                             }
-                            int dataCount = error.Count(item1 => item1.ErrorNo != 0 && item1.TradeDate.ToString() == item.BusinessDate);
+                            int dataCount = error.Count(result => result.ErrorNo != 0 && result.TradeDate.ToString() == item.BusinessDate);
                             failCount += dataCount;
                             _view.ImportPositionCallback(item.FundId, item.AssetId, tempList.Count);
 
@@ -1452,7 +1451,7 @@ namespace O.Menu.Manage.HistoryImport
                             {
                                 _capitalBatchId = error[0].BatchId;
                             }
-                            int dataCount = error.Count(item1 => item1.ErrorNo != 0 && item1.TradeDate.ToString() == item.BusinessDate);
+                            int dataCount = error.Count(result => result.ErrorNo != 0 && result.TradeDate.ToString() == item.BusinessDate);
                             failCount += dataCount;
                             _view.ImportCapitalCallback(item.FundId, item.AssetId, tempList.Count);
                             tempList.Clear();
@@ -1495,7 +1494,7 @@ namespace O.Menu.Manage.HistoryImport
             _dataCountDict.Clear();
             _futureCapitalDict.Clear();
             _futurePositionDict.Clear();
-            _dealDict1.Clear();
+            _dealDict.Clear();
             _spotCapitalDict.Clear();
             _spotPositionDict.Clear();
 
@@ -1531,7 +1530,7 @@ namespace O.Menu.Manage.HistoryImport
             }
             return true;
         }
-        private bool dictionaryIsRight(DirectoryInfo dir, List<HistoryTemplateRelation> relationList)
+        private bool directoryIsRight(DirectoryInfo dir, List<HistoryTemplateRelation> relationList)
         {
             string fundName = DataImportConvertHelper.GetFundName(dir.Parent.Name);
             string assetName = DataImportConvertHelper.GetAssetName(dir.Parent.Name);
@@ -1862,15 +1861,15 @@ namespace O.Menu.Manage.HistoryImport
             // get the same suffix, and are moved too when needMove is set.
             if (notNPOIFileList != null && notNPOIFileList.Count > 0)
             {
-                string newDirectory;
+                string newSourceFileName;
                 foreach (string notNPOIFile in notNPOIFileList)
                 {
                     if (!string.IsNullOrEmpty(notNPOIFile) && File.Exists(notNPOIFile))
                     {
-                        newDirectory = DataImportConvertHelper.AppendSuffix(new FileInfo(notNPOIFile), suffix);
-                        if (needMove && !string.IsNullOrEmpty(newDirectory))
+                        newSourceFileName = DataImportConvertHelper.AppendSuffix(new FileInfo(notNPOIFile), suffix);
+                        if (needMove && !string.IsNullOrEmpty(newSourceFileName))
                         {
-                            HistoryImportHelper.MoveFile(directoryPath, new FileInfo(newDirectory), "");
+                            HistoryImportHelper.MoveFile(directoryPath, new FileInfo(newSourceFileName), "");
                         }
                     }
                 }

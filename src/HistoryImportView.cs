@@ -726,7 +726,7 @@ namespace O.Menu.Manage.HistoryImport
             // The window is exclusive on both sides, so with ImportTime at 930 only a SysTime
             // strictly between 929 and 931 starts the import. A value of exactly 929 or 931 does
             // not, and a time the polling skips over is missed until the next matching check.
-            if (((sysTime > _historyImportParam.ImportTime - 1) && (sysTime < _historyImportParam.ImportTime + 1)))
+            if (sysTime > _historyImportParam.ImportTime - 1 && sysTime < _historyImportParam.ImportTime + 1)
             {
                 StartImport();
             }
@@ -744,7 +744,7 @@ namespace O.Menu.Manage.HistoryImport
                 // The flag order is capital flow, position, deal. This does not match the
                 // on-screen order of the boxes, so the presenter has to read the array in this
                 // exact order.
-                var listClsData = new[] { cbxFund.Checked, cbxPiostion.Checked, cbxDeal.Checked };
+                var importType = new[] { cbxFund.Checked, cbxPiostion.Checked, cbxDeal.Checked };
                 // The checks run in this order: initialised folders first, then at least one
                 // selected row, then at least one data type, then funds in liquidation.
                 if (!ImportHelperBase.HasInit(ImportHelperBase.CNS_ImportDirectoryName))
@@ -758,7 +758,7 @@ namespace O.Menu.Manage.HistoryImport
                     OMsgBoxUtility.ShowTips(this.FindForm(), Resources.SelectAsset);
                     return;
                 }
-                if (!listClsData.Contains(true))
+                if (!importType.Contains(true))
                 {
                     OMsgBoxUtility.ShowTips(this.FindForm(), Resources.SelectDataType);
                     return;
@@ -774,7 +774,7 @@ namespace O.Menu.Manage.HistoryImport
                 btnInit.Enabled = false;
                 btnStart.Text = "停止导入";
                 this.clear();
-                this._presenter.FileDataToList(list, this._relationList, listClsData);
+                this._presenter.FileDataToList(list, this._relationList, importType);
             }
         }
 

@@ -38,14 +38,14 @@ namespace O.Menu.Manage.HistoryImport
                 List<HistoryLogViewModel> list = _service.GetHistoryLogList();
                 // Keeps only today's records, by exact string match against yyyy-MM-dd. A SysDate
                 // in any other format is dropped.
-                List<HistoryLogViewModel> list1 = list.Where(x => x.SysDate == DateTime.Today.ToString("yyyy-MM-dd")).ToList();
+                List<HistoryLogViewModel> todayList = list.Where(x => x.SysDate == DateTime.Today.ToString("yyyy-MM-dd")).ToList();
 
                 // Checked after the fetch, so a stopped load returns without touching the view.
                 if (context.NeedStop)
                 {
                     return;
                 }
-                _async.CallView<List<HistoryLogViewModel>>((x) => _view.LoadData(x), list1);
+                _async.CallView<List<HistoryLogViewModel>>((x) => _view.LoadData(x), todayList);
             }
             catch (Exception ex)
             {
