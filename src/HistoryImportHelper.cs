@@ -40,8 +40,8 @@ namespace O.Menu.Manage.HistoryImport
                     // and no old folders are deleted.
                     return returnValue;
                 }
-                var histroyDir = new DirectoryInfo(Path.Combine(c_CommonImportDir, CNS_ZipDir));
-                if (histroyDir.Exists)
+                var backupDir = new DirectoryInfo(Path.Combine(c_CommonImportDir, CNS_ZipDir));
+                if (backupDir.Exists)
                 {
                     returnValue = true;
                 }
@@ -95,8 +95,8 @@ namespace O.Menu.Manage.HistoryImport
             var directory = new DirectoryInfo(filePath);
             if (directory.Exists)
             {
-                var state = filePath + Path.DirectorySeparatorChar + name;
-                var newFile = new FileInfo(state);
+                var targetPath = filePath + Path.DirectorySeparatorChar + name;
+                var newFile = new FileInfo(targetPath);
                 // When a name clash occurs, a counter is appended to the name. For example,
                 // "data.csv" becomes "data_(1).csv", then "data_(2).csv", and so on.
                 var defaultFileName = filePath + Path.DirectorySeparatorChar + newFileName + "_(";
@@ -105,11 +105,11 @@ namespace O.Menu.Manage.HistoryImport
                 while (newFile.Exists)
                 {
                     ++i;
-                    state = defaultFileName + i + ")" + extention;
-                    newFile = new FileInfo(state);
+                    targetPath = defaultFileName + i + ")" + extention;
+                    newFile = new FileInfo(targetPath);
                 }
-                file.MoveTo(state);
-                return state;
+                file.MoveTo(targetPath);
+                return targetPath;
             }
             else
             {
@@ -130,7 +130,7 @@ namespace O.Menu.Manage.HistoryImport
         private static void FileMoveNew(string[] directoryList)
         {
             // 总路径（带结尾分隔符，资产目录直接接在后面）
-            var total = Path.Combine(c_CommonImportDir, CNS_ZipDir) + Path.DirectorySeparatorChar;
+            var backupRoot = Path.Combine(c_CommonImportDir, CNS_ZipDir) + Path.DirectorySeparatorChar;
             // 时间戳
             var dateTime = DateTime.Now.ToString("yyyyMMdd");
 
@@ -150,7 +150,7 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     historyDir = hDir.Remove(hDir.LastIndexOf("\\" + c_ImportSpot));
                 }
-                var dummyImport = new DirectoryInfo(total + historyDir + @"\Dummy\Import");
+                var dummyImport = new DirectoryInfo(backupRoot + historyDir + @"\Dummy\Import");
                 if (dummyImport.Exists)
                 {
                     foreach (var file in dummyImport.GetFiles())
@@ -158,9 +158,9 @@ namespace O.Menu.Manage.HistoryImport
                         // The target folder is taken from the file's last write date. The name
                         // suffix comes from today's date, so a single file can carry two different
                         // dates.
-                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
+                        var datedDir = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
-                        MoveFile(go + historyDir + @"\Dummy\Import", new FileInfo(namePath));
+                        MoveFile(datedDir + historyDir + @"\Dummy\Import", new FileInfo(namePath));
                     }
                 }
             }
@@ -169,54 +169,54 @@ namespace O.Menu.Manage.HistoryImport
             // folder.
             foreach (var hDir in directoryList)
             {
-                var dir = new DirectoryInfo(total + hDir);
+                var dir = new DirectoryInfo(backupRoot + hDir);
                 if (dir.Exists)
                 {
                     foreach (var file in dir.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
+                        var datedDir = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
-                        MoveFile(go + hDir, new FileInfo(namePath));
+                        MoveFile(datedDir + hDir, new FileInfo(namePath));
                     }
                 }     
             }
             foreach (var hDir in directoryList)
             {
-                var sideEffect = new DirectoryInfo(total + hDir + @"\SideEffect\Import");
+                var sideEffect = new DirectoryInfo(backupRoot + hDir + @"\SideEffect\Import");
                 if (sideEffect.Exists)
                 {
                     foreach (var file in sideEffect.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
+                        var datedDir = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
-                        MoveFile(go + hDir + @"\SideEffect\Import", new FileInfo(namePath));
+                        MoveFile(datedDir + hDir + @"\SideEffect\Import", new FileInfo(namePath));
                     }
                 }
             }
             foreach (var hDir in directoryList)
             {
-                var derivatives = new DirectoryInfo(total + hDir + @"\Derivatives2\Import");
+                var derivatives = new DirectoryInfo(backupRoot + hDir + @"\Derivatives2\Import");
                 if (derivatives.Exists)
                 {
                     foreach (var file in derivatives.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
+                        var datedDir = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
-                        MoveFile(go + hDir + @"\Derivatives2\Import", new FileInfo(namePath));
+                        MoveFile(datedDir + hDir + @"\Derivatives2\Import", new FileInfo(namePath));
                     }
                 }
             }
 
             foreach (var hDir in directoryList)
             {
-                var derivatives = new DirectoryInfo(total + hDir + @"\Derivatives3\Import");
+                var derivatives = new DirectoryInfo(backupRoot + hDir + @"\Derivatives3\Import");
                 if (derivatives.Exists)
                 {
                     foreach (var file in derivatives.GetFiles())
                     {
-                        var go = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
+                        var datedDir = Path.Combine(c_CommonImportDir, @"Dummy\Import", file.LastWriteTime.ToString("yyyyMMdd")) + Path.DirectorySeparatorChar;
                         var namePath = AppendSuffix(file, dateTime);
-                        MoveFile(go + hDir + @"\Derivatives3\Import", new FileInfo(namePath));
+                        MoveFile(datedDir + hDir + @"\Derivatives3\Import", new FileInfo(namePath));
                     }
                 }
             }
@@ -235,7 +235,7 @@ namespace O.Menu.Manage.HistoryImport
         private static string[] GetAssetDir(List<HistoryTemplateRelation> relationList)
         {
             // With an empty list, the result is an empty array.
-            var hisModel = new List<string>();
+            var assetDirs = new List<string>();
             try
             {
                 if (relationList.Count != 0)
@@ -251,7 +251,7 @@ namespace O.Menu.Manage.HistoryImport
                             {
                                 continue;
                             }
-                            hisModel.Add(string.Format(@"{0}_{1}\Dummy", model.FundId, model.FundName));
+                            assetDirs.Add(string.Format(@"{0}_{1}\Dummy", model.FundId, model.FundName));
                             continue;
                         }
                         // An asset can yield up to two paths, one for the future template and one
@@ -259,12 +259,12 @@ namespace O.Menu.Manage.HistoryImport
                         // non-zero.
                         if (model.FutureTemplateId != 0)
                         {
-                            hisModel.Add(string.Format(@"{0}_{1}\{2}_{3}\{4}", model.FundId, model.FundName,
+                            assetDirs.Add(string.Format(@"{0}_{1}\{2}_{3}\{4}", model.FundId, model.FundName,
                                                        model.AssetId, model.AssetName, c_ImportFuture));
                         }
                         if (model.SpotTemplateId != 0)
                         {
-                            hisModel.Add(string.Format(@"{0}_{1}\{2}_{3}\{4}", model.FundId, model.FundName,
+                            assetDirs.Add(string.Format(@"{0}_{1}\{2}_{3}\{4}", model.FundId, model.FundName,
                                                        model.AssetId, model.AssetName, c_ImportSpot));
                         }
                     }
@@ -275,7 +275,7 @@ namespace O.Menu.Manage.HistoryImport
                 // Errors here are wrapped with the flag false, unlike the initialization error.
                 throw new OException(Resources.GetHistoryContainer, ex, false);
             }
-            return hisModel.ToArray();
+            return assetDirs.ToArray();
         }
 
         /// <summary>
@@ -286,23 +286,23 @@ namespace O.Menu.Manage.HistoryImport
         {
             // These are the sub-folder names that get removed under each fund and asset backup
             // folder. Any other sub-folder is left in place.
-            var arrayAssets = new[] { "YWForwardImport", "YWFrontImport", "YWD2FrontImport", "YWD1FrontImport", "YWD0FrontImport", "YWNow", "CommonForwardImport" };
+            var oldDirNames = new[] { "YWForwardImport", "YWFrontImport", "YWD2FrontImport", "YWD1FrontImport", "YWD0FrontImport", "YWNow", "CommonForwardImport" };
             try
             {
                 foreach (var model in relationList)
                 {
                     // The path is built as root + backup folder +
                     // "FundId_FundName\AssetId_AssetName".
-                    var great = string.Format(@"{0}{1}\{2}_{3}\{4}_{5}", c_CommonImportDir, CNS_ZipDir,
+                    var assetBackupDir = string.Format(@"{0}{1}\{2}_{3}\{4}_{5}", c_CommonImportDir, CNS_ZipDir,
                                               model.FundId, model.FundName, model.AssetId, model.AssetName);
-                    if (Directory.Exists(great))
+                    if (Directory.Exists(assetBackupDir))
                     {
-                        var items = Directory.GetDirectories(great);
+                        var items = Directory.GetDirectories(assetBackupDir);
                         foreach (var item in items)
                         {
                             // The match uses only the last path segment, compared exactly and
                             // case-sensitively against the names above.
-                            if (arrayAssets.Contains(item.Substring(item.LastIndexOf(@"\", StringComparison.Ordinal) + 1)))
+                            if (oldDirNames.Contains(item.Substring(item.LastIndexOf(@"\", StringComparison.Ordinal) + 1)))
                             {
                                 // The folder is deleted recursively, together with all files
                                 // inside it.
@@ -335,17 +335,17 @@ namespace O.Menu.Manage.HistoryImport
                 var index = fileName.LastIndexOf(".");
                 var newFileName = fileName.Substring(0, index);
                 var extention = fileName.Substring(index, fileName.Length - index);
-                var state = filePath + @"\" + fileName;
-                var newFile = new FileInfo(state);
+                var targetPath = filePath + @"\" + fileName;
+                var newFile = new FileInfo(targetPath);
                 var defaultFileName = filePath + @"\" + newFileName + "_(";
                 var i = 0;
                 while (newFile.Exists)
                 {
                     ++i;
-                    state = defaultFileName + i + extention;
-                    newFile = new FileInfo(state);
+                    targetPath = defaultFileName + i + extention;
+                    newFile = new FileInfo(targetPath);
                 }
-                return state;
+                return targetPath;
             }
             return filePath + @"\" + fileName;
         }
