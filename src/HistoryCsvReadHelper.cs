@@ -6,7 +6,6 @@ using O.Common.GlobalContext;
 using O.Menu.Manage.Common;
 using O.Menu.Manage.HistoryImport.Properties;
 using O.Common.Public;
-using O.Menu.Manage.Common;
 
 namespace O.Menu.Manage.HistoryImport
 {
@@ -218,17 +217,17 @@ namespace O.Menu.Manage.HistoryImport
                         // title.
                         if ((x.WordName == "CapitalAccountNo") && (x.OutWordName.Contains("_")))
                         {
-                            List<string> Descript = x.OutWordName.Split('_').ToList();
-                            Dictionary<string, int> tempdict = new Dictionary<string, int>();
-                            for (int j = 0; j < Descript.Count; j++)
+                            List<string> titleParts = x.OutWordName.Split('_').ToList();
+                            Dictionary<string, int> partIndex = new Dictionary<string, int>();
+                            for (int j = 0; j < titleParts.Count; j++)
                             {
                                 // Dictionary.Add throws ArgumentException if the same part name
                                 // appears twice in the title.
-                                tempdict.Add(Descript[j], j);
+                                partIndex.Add(titleParts[j], j);
                             }
-                            if (Descript.Contains(rowtitle))
+                            if (titleParts.Contains(rowtitle))
                             {
-                                if (dic.Keys.Contains(x.WordName + "_" + tempdict[rowtitle]))
+                                if (dic.Keys.Contains(x.WordName + "_" + partIndex[rowtitle]))
                                 {
                                     // break leaves only the inner template loop, so the first
                                     // column carrying a title wins. A later duplicate header is
@@ -237,7 +236,7 @@ namespace O.Menu.Manage.HistoryImport
                                 }
                                 else
                                 {
-                                    dic[x.WordName + "_" + tempdict[rowtitle]] = i;
+                                    dic[x.WordName + "_" + partIndex[rowtitle]] = i;
                                 }
                             }
 
@@ -338,7 +337,7 @@ namespace O.Menu.Manage.HistoryImport
                             vm.EntrustDirection = ImportHelperBase.RemoveSpecialChar(entrustdirection);
                             break;
                         case "DealPrice":
-                            string dealprice = dt.Rows[i][item.Value].ToString(); ;
+                            string dealprice = dt.Rows[i][item.Value].ToString();
                             dealprice = ConvertHelper.ConverTODecimal(dealprice);
                             vm.DealPrice = ImportHelperBase.RemoveSpecialChar(dealprice);
                             break;
@@ -360,13 +359,13 @@ namespace O.Menu.Manage.HistoryImport
                         case "CapitalAccountNo": case "CapitalAccountNo_0": case "CapitalAccountNo_1":
                             if (item.Key.Contains("_0"))
                             {
-                                string capitalzeroaccountno = dt.Rows[i][item.Value].ToString();
-                                capitalaccountfirstpart = ImportHelperBase.RemoveSpecialChar(capitalzeroaccountno);
+                                string firstpartaccountno = dt.Rows[i][item.Value].ToString();
+                                capitalaccountfirstpart = ImportHelperBase.RemoveSpecialChar(firstpartaccountno);
                             }
                             if (item.Key.Contains("_1"))
                             {
-                                string capitalfirstaccountno = dt.Rows[i][item.Value].ToString();
-                                capitalaccountsecondpart = ImportHelperBase.RemoveSpecialChar(capitalfirstaccountno);
+                                string secondpartaccountno = dt.Rows[i][item.Value].ToString();
+                                capitalaccountsecondpart = ImportHelperBase.RemoveSpecialChar(secondpartaccountno);
                             }
                             else
                             {
@@ -481,8 +480,8 @@ namespace O.Menu.Manage.HistoryImport
             // When the balance is a formula of other columns, the header scan matches the split
             // operand names from DivideField rather than the formula text itself. The operands
             // must therefore land in dic before CapitalAviAndPai runs.
-            bool isSAndS = DataImportConvertHelperEx.IsSumAndSubtraction(paramlist, ManageConst.CurrentBalance);
-            if (isSAndS)
+            bool isSumAndSubtraction = DataImportConvertHelperEx.IsSumAndSubtraction(paramlist, ManageConst.CurrentBalance);
+            if (isSumAndSubtraction)
             {
                 var sumParamList = DataImportConvertHelperEx.DivideField(paramlist, ManageConst.CurrentBalance);
                 for (var i = columnrow - 1; i != dt.Columns.Count; i++)
@@ -496,21 +495,21 @@ namespace O.Menu.Manage.HistoryImport
                             string rowtitle = dt.Rows[filerow - 1][i].ToString();
                             if ((x.WordName == "CapitalAccountNo") && (x.OutWordName.Contains("_")))
                             {
-                                List<string> Descript = x.OutWordName.Split('_').ToList();
-                                Dictionary<string, int> tempdict = new Dictionary<string, int>();
-                                for (int j = 0; j < Descript.Count; j++)
+                                List<string> titleParts = x.OutWordName.Split('_').ToList();
+                                Dictionary<string, int> partIndex = new Dictionary<string, int>();
+                                for (int j = 0; j < titleParts.Count; j++)
                                 {
-                                    tempdict.Add(Descript[j], j);
+                                    partIndex.Add(titleParts[j], j);
                                 }
-                                if (Descript.Contains(rowtitle))
+                                if (titleParts.Contains(rowtitle))
                                 {
-                                    if (dic.Keys.Contains(x.WordName + "_" + tempdict[rowtitle]))
+                                    if (dic.Keys.Contains(x.WordName + "_" + partIndex[rowtitle]))
                                     {
                                         break;
                                     }
                                     else
                                     {
-                                        dic[x.WordName + "_" + tempdict[rowtitle]] = i;
+                                        dic[x.WordName + "_" + partIndex[rowtitle]] = i;
                                     }
                                 }
 
@@ -543,21 +542,21 @@ namespace O.Menu.Manage.HistoryImport
                         string rowtitle = dt.Rows[filerow - 1][i].ToString();
                         if ((x.WordName == "CapitalAccountNo") && (x.OutWordName.Contains("_")))
                         {
-                            List<string> Descript = x.OutWordName.Split('_').ToList();
-                            Dictionary<string, int> tempdict = new Dictionary<string, int>();
-                            for (int j = 0; j < Descript.Count; j++)
+                            List<string> titleParts = x.OutWordName.Split('_').ToList();
+                            Dictionary<string, int> partIndex = new Dictionary<string, int>();
+                            for (int j = 0; j < titleParts.Count; j++)
                             {
-                                tempdict.Add(Descript[j], j);
+                                partIndex.Add(titleParts[j], j);
                             }
-                            if (Descript.Contains(rowtitle))
+                            if (titleParts.Contains(rowtitle))
                             {
-                                if (dic.Keys.Contains(x.WordName + "_" + tempdict[rowtitle]))
+                                if (dic.Keys.Contains(x.WordName + "_" + partIndex[rowtitle]))
                                 {
                                     break;
                                 }
                                 else
                                 {
-                                    dic[x.WordName + "_" + tempdict[rowtitle]] = i;
+                                    dic[x.WordName + "_" + partIndex[rowtitle]] = i;
                                 }
                             }
 
@@ -590,7 +589,7 @@ namespace O.Menu.Manage.HistoryImport
             }
 
             //兼容不定时出现的自创列
-            if (isSAndS && !dic.ContainsKey(ManageConst.CurrentBalance) && paramlist.Find(x => x.WordName == ManageConst.CurrentBalance).OutWordName.Split('+', '-').All(dic.ContainsKey))
+            if (isSumAndSubtraction && !dic.ContainsKey(ManageConst.CurrentBalance) && paramlist.Find(x => x.WordName == ManageConst.CurrentBalance).OutWordName.Split('+', '-').All(dic.ContainsKey))
             {
                 // The balance has no real column of its own here. The entry only makes the
                 // CurrentBalance case run for each row and lets the required-column check see a
@@ -641,7 +640,7 @@ namespace O.Menu.Manage.HistoryImport
                 {
                     // && binds tighter than ||. The computed balance key is therefore always let
                     // through, and every other key is gated on its cell.
-                    if (isSAndS && item.Key == ManageConst.CurrentBalance || dt.Rows[i][item.Value] != null)
+                    if (isSumAndSubtraction && item.Key == ManageConst.CurrentBalance || dt.Rows[i][item.Value] != null)
                     {
                         switch (item.Key)
                         {
@@ -651,8 +650,8 @@ namespace O.Menu.Manage.HistoryImport
                                 vm.BusinessDate = businessdate;
                                 break;
                             case "CurrentBalance":
-                                string currentbalance = isSAndS ? string.Empty : dt.Rows[i][item.Value].ToString();
-                                if (isSAndS)
+                                string currentbalance = isSumAndSubtraction ? string.Empty : dt.Rows[i][item.Value].ToString();
+                                if (isSumAndSubtraction)
                                 {
                                     // A formula balance always counts as present, even when every
                                     // operand cell is blank and the sum is 0.
@@ -677,7 +676,7 @@ namespace O.Menu.Manage.HistoryImport
                                 // columns have been read.
                                 if (ImportBizCommon.IsRMB(currencytype))
                                 {
-                                    vm.CurrencyType = "CNY";
+                                    vm.CurrencyType = ManageConst.RMB;
                                 }
                                 else
                                 { isNotRMB = true; }
@@ -686,13 +685,13 @@ namespace O.Menu.Manage.HistoryImport
                                 //兼容单独账户和分开账户
                                 if (item.Key.Contains("_0"))
                                 {
-                                    string capitalzeroaccountno = dt.Rows[i][item.Value].ToString();
-                                    capitalaccountfirstpart = ImportHelperBase.RemoveSpecialChar(capitalzeroaccountno);
+                                    string firstpartaccountno = dt.Rows[i][item.Value].ToString();
+                                    capitalaccountfirstpart = ImportHelperBase.RemoveSpecialChar(firstpartaccountno);
                                 }
                                 if (item.Key.Contains("_1"))
                                 {
-                                    string capitalfirstaccountno = dt.Rows[i][item.Value].ToString();
-                                    capitalaccountsecondpart = ImportHelperBase.RemoveSpecialChar(capitalfirstaccountno);
+                                    string secondpartaccountno = dt.Rows[i][item.Value].ToString();
+                                    capitalaccountsecondpart = ImportHelperBase.RemoveSpecialChar(secondpartaccountno);
                                 }
                                 else
                                 {
@@ -761,19 +760,19 @@ namespace O.Menu.Manage.HistoryImport
         /// </summary>
         /// <param name="list"></param>
         /// <param name="dt"></param>
-        /// <param name="item"></param>
+        /// <param name="row"></param>
         /// <param name="dic"></param>
         /// <returns></returns>
-        private static string CapitalAviAndPai(List<ColumnTemplateParam> list, DataTable dt, int item, Dictionary<string, int> dic)
+        private static string CapitalAviAndPai(List<ColumnTemplateParam> list, DataTable dt, int row, Dictionary<string, int> dic)
         {
             // Starts at "0" so that a template with no CurrentBalance entry gives a zero balance
             // and not an empty string.
             string str = "0";
             // Find returns null when the template has no balance entry, and "0" is then kept.
-            var pro = list.Find(x => x.WordName == ManageConst.CurrentBalance);
-            if (pro != null)
+            var balanceParam = list.Find(x => x.WordName == ManageConst.CurrentBalance);
+            if (balanceParam != null)
             {
-                var sumStr = pro.OutWordName;
+                var sumStr = balanceParam.OutWordName;
                 // The formula is the template's OutWordName for CurrentBalance. For "A+B-C" this
                 // gives the names A, B and C. The operators are not kept here, so they are found
                 // again by their position in the original text.
@@ -783,8 +782,8 @@ namespace O.Menu.Manage.HistoryImport
                 double sum = 0;
                 // A blank first cell counts as 0. Every operand has been matched to a header, or
                 // the file was turned down before the rows were read.
-                if (!string.IsNullOrWhiteSpace(dt.Rows[item][dic[firstcolumn]].ToString()))
-                    sum = Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[item][dic[firstcolumn]].ToString()));
+                if (!string.IsNullOrWhiteSpace(dt.Rows[row][dic[firstcolumn]].ToString()))
+                    sum = Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[row][dic[firstcolumn]].ToString()));
 
                 // Worked example for "A+B-C": when i is 1, pos is len(A) = 1, so index 1 holds
                 // '+'. When i is 2, pos is 1 + (1 + 1) = 3, so index 3 holds '-'. Names may
@@ -799,21 +798,21 @@ namespace O.Menu.Manage.HistoryImport
                     for (int j = 0; j < i; j++)
                     {
                         //前面列名的长度
-                        var csh = sumArr[j].Length;
+                        var length = sumArr[j].Length;
                         //非第一次分割，说明之前有一个运算符，长度+1
-                        if (j != 0) csh += 1;
+                        if (j != 0) length += 1;
                         //将所有经过分割的非运算符长度加一起，就可以准确定位第idx次运算符的位置
-                        pos += csh;
+                        pos += length;
                     }
-                    if (pro.OutWordName[pos] == '+')
+                    if (balanceParam.OutWordName[pos] == '+')
                     {
-                        if (!string.IsNullOrWhiteSpace(dt.Rows[item][dic[actualColumn]].ToString()))
-                            sum += Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[item][dic[actualColumn]].ToString()));
+                        if (!string.IsNullOrWhiteSpace(dt.Rows[row][dic[actualColumn]].ToString()))
+                            sum += Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[row][dic[actualColumn]].ToString()));
                     }
-                    else if (pro.OutWordName[pos] == '-')
+                    else if (balanceParam.OutWordName[pos] == '-')
                     {
-                        if (!string.IsNullOrWhiteSpace(dt.Rows[item][dic[actualColumn]].ToString()))
-                            sum -= Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[item][dic[actualColumn]].ToString()));
+                        if (!string.IsNullOrWhiteSpace(dt.Rows[row][dic[actualColumn]].ToString()))
+                            sum -= Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(dt.Rows[row][dic[actualColumn]].ToString()));
                     }
                 }
                 // The sum is a double, so the result is formatted with the current culture before

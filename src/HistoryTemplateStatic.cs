@@ -221,11 +221,11 @@ namespace O.Menu.Manage.HistoryImport
                 // If the template maps 成交编号 to the literal "D" and the sheet has no such column,
                 // the required-column check is relaxed. Each record then gets a generated trade
                 // number after reading.
-                bool isSumAndSubtraction = !exceldictionary.ContainsKey("成交编号") && paramList.Exists(x => x.WordName == "成交编号" && x.OutWordName.Trim() == "D");
+                bool isOpenFundType = !exceldictionary.ContainsKey("成交编号") && paramList.Exists(x => x.WordName == "成交编号" && x.OutWordName.Trim() == ManageConst.OpenFund);
                 // The number passed here selects which record kind's required columns are checked:
                 // 1 for trades, 2 for positions, 3 for capital. A missing column is logged, and
                 // the result is an empty list.
-                if (!ImportBizCommon.ContainMustColumn(exceldictionary, 1, ImportBusinessType.ManageTrade, ref missingColumn, isSumAndSubtraction))
+                if (!ImportBizCommon.ContainMustColumn(exceldictionary, 1, ImportBusinessType.ManageTrade, ref missingColumn, isOpenFundType))
                 {
                     GContext.Get<ILogManager>().LogMenu_Warn(ApplicationConst.LOGTAG, Properties.Resources.ExcelReadFail + string.Format(Properties.Resources.NoMustColumn_X, missingColumn));
                     return list;
@@ -247,8 +247,8 @@ namespace O.Menu.Manage.HistoryImport
                         continue;
                     }
                     DealViewModel model = new DealViewModel();
-                    string template = string.Empty;
-                    string template1 = string.Empty;
+                    string capitalAccountFirstPart = string.Empty;
+                    string capitalAccountSecondPart = string.Empty;
                     foreach (string entry in exceldictionary.Keys)
                     {
                         ICell cell = dataRow.GetCell(exceldictionary[entry]);
@@ -291,21 +291,21 @@ namespace O.Menu.Manage.HistoryImport
                                 case "资金账户": case "资金账户_0": case "资金账户_1"://会传部分字段
                                     if (entry.Contains("_0"))
                                     {
-                                        template = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
+                                        capitalAccountFirstPart = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
                                     if (entry.Contains("_1"))
                                     {
-                                        template1 = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
+                                        capitalAccountSecondPart = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
                                     else
                                     {
                                         model.CapitalAccountNo = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
-                                    if (string.IsNullOrEmpty(template) || string.IsNullOrEmpty(template1))
+                                    if (string.IsNullOrEmpty(capitalAccountFirstPart) || string.IsNullOrEmpty(capitalAccountSecondPart))
                                     {
                                         continue;
                                     }
-                                    model.CapitalAccountNo = template + "-" + template1;
+                                    model.CapitalAccountNo = capitalAccountFirstPart + "-" + capitalAccountSecondPart;
                                     break;
                                 case "佣金":
                                     model.Commission = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
@@ -362,7 +362,7 @@ namespace O.Menu.Manage.HistoryImport
                 // returns. Closing a FileStream twice has no effect.
                 excelFileStream.Close();
                 tempWorkBook = null;
-                if (isSumAndSubtraction)
+                if (isOpenFundType)
                 {
                     // GetCurrentPrimaryKey is called once per record here, after all rows are
                     // read. This replaces any DealNo read from the sheet.
@@ -596,9 +596,9 @@ namespace O.Menu.Manage.HistoryImport
                         continue;
                     }
                     CapitalViewModel model = new CapitalViewModel();
-                    string template = string.Empty;
-                    string template1 = string.Empty;
-                    bool exportFlag = false;
+                    string capitalAccountFirstPart = string.Empty;
+                    string capitalAccountSecondPart = string.Empty;
+                    bool isNotRMB = false;
                     foreach (string entry in exceldictionary.Keys)
                     {
                         ICell cell = dataRow.GetCell(exceldictionary[entry]);
@@ -613,7 +613,7 @@ namespace O.Menu.Manage.HistoryImport
                                     model.BusinessDate = DataImportConvertHelperEx.ReadDate(cell, dateFormat);
                                     break;
                                 case "费用":
-                                    var balance = Properties.Resources.CurrentBalance;
+                                    string balance;
                                     if (isSumAndSubtraction)
                                     {
                                         // In computed mode the balance comes from the split fields
@@ -632,36 +632,36 @@ namespace O.Menu.Manage.HistoryImport
                                     model.CurrentBalance = balance.RemoveSpecialChar();
                                     break;
                                 case "币种":
-                                    var temp = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat);
+                                    var currencyType = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat);
                                     // Only RMB rows get currency "0". Any other currency marks the
                                     // row to be dropped at the end of the row loop.
-                                    if (temp.IsRMB())
+                                    if (currencyType.IsRMB())
                                     {
                                         model.CurrencyType = "0";
                                     }
                                     else
                                     {
-                                        exportFlag = true;
+                                        isNotRMB = true;
                                     }
                                     break;
                                 case "资金账户": case "资金账户_0": case "资金账户_1"://会传部分字段
                                     if (entry.Contains("_0"))
                                     {
-                                        template = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
+                                        capitalAccountFirstPart = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
                                     if (entry.Contains("_1"))
                                     {
-                                        template1 = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
+                                        capitalAccountSecondPart = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
                                     else
                                     {
                                         model.CapitalAccountNo = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
                                     }
-                                    if (string.IsNullOrEmpty(template) || string.IsNullOrEmpty(template1))
+                                    if (string.IsNullOrEmpty(capitalAccountFirstPart) || string.IsNullOrEmpty(capitalAccountSecondPart))
                                     {
                                         continue;
                                     }
-                                    model.CapitalAccountNo = template + "-" + template1;
+                                    model.CapitalAccountNo = capitalAccountFirstPart + "-" + capitalAccountSecondPart;
                                     break;
                                 case "可用金额":
                                     model.AvailableBalance = DataImportConvertHelperEx.ReadString(cell, tempWorkBook, dateFormat).RemoveSpecialChar();
@@ -701,7 +701,7 @@ namespace O.Menu.Manage.HistoryImport
                     }
                     // Rows marked as non-RMB are skipped entirely, so the capital list holds only
                     // RMB balances.
-                    if (!exportFlag)
+                    if (!isNotRMB)
                     {
                         model.FundId = fundId;
                         model.AssetId = assetId;
@@ -785,7 +785,7 @@ namespace O.Menu.Manage.HistoryImport
                                 // its position, for example "资金账户_1" for the second name.
                                 if (pd.OutWordName.Contains("_"))
                                 {
-                                    if (pd.WordName == "资金账户" || pd.WordName == "资金账号" || pd.WordName == "资金账号")
+                                    if (pd.WordName == "资金账户" || pd.WordName == "资金账号")
                                     {
                                         var tempList = pd.OutWordName.Split('_').ToList();
                                         Dictionary<string, int> dic = new Dictionary<string, int>();

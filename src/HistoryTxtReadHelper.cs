@@ -118,20 +118,20 @@ namespace O.Menu.Manage.HistoryImport
                     switch (kv.Key)
                     {
                         case "BusinessDate": model.BusinessDate = value; break;
-                        case "ReportCode": string data = value; model.RepordCode = ImportHelperBase.RemoveSpecialChar(data); break;
+                        case "ReportCode": model.RepordCode = ImportHelperBase.RemoveSpecialChar(value); break;
                         case "StockName": model.StockName = value;  break;
-                        case "MortgageAmount": string data1 = value; model.MortgageAmount = ImportHelperBase.RemoveSpecialChar(data1); break;
-                        case "InvestType": string data2 = value; model.InvestType = ImportHelperBase.RemoveSpecialChar(data2); break;
-                        case "MarketName": string data3 = value; model.MarketName = ImportHelperBase.RemoveSpecialChar(data3); break;
-                        case "AvailableAmount": string data4 = value; model.AvailableAmount = ImportHelperBase.RemoveSpecialChar(data4); break;
-                        case "StockholderId": string data5 = value; model.StockholderId = ImportHelperBase.RemoveSpecialChar(data5); break;
-                        case "PositionType": string data6 = value; model.PositionType = ImportHelperBase.RemoveSpecialChar(data6); break;  
-                        case "CurrentAmount": string data7 = value; model.CurrentAmount = ImportHelperBase.RemoveSpecialChar(data7); break;
-                        case "CostPrice": string data8 = value; model.CostPrice = ImportHelperBase.RemoveSpecialChar(data8); break;
-                        case "CurrentCost": string data9 = value; model.CurrentCost = ImportHelperBase.RemoveSpecialChar(data9); break;
-                        case "AccumulateProfit": string data10 = value; model.AccumulateProfit = ImportHelperBase.RemoveSpecialChar(data10); break;
-                        case "CapitalAccountNo": string data11 = value; model.CapitalAccountNo = ImportHelperBase.RemoveSpecialChar(data11); break;
-                        case "FullPriceCost": string data12 = value; model.FullPriceCost = ImportHelperBase.RemoveSpecialChar(data12); break;
+                        case "MortgageAmount": model.MortgageAmount = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "InvestType": model.InvestType = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "MarketName": model.MarketName = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "AvailableAmount": model.AvailableAmount = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "StockholderId": model.StockholderId = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "PositionType": model.PositionType = ImportHelperBase.RemoveSpecialChar(value); break;  
+                        case "CurrentAmount": model.CurrentAmount = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "CostPrice": model.CostPrice = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "CurrentCost": model.CurrentCost = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "AccumulateProfit": model.AccumulateProfit = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "CapitalAccountNo": model.CapitalAccountNo = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "FullPriceCost": model.FullPriceCost = ImportHelperBase.RemoveSpecialChar(value); break;
                         default: break;
                     }
 
@@ -245,8 +245,8 @@ namespace O.Menu.Manage.HistoryImport
                 if (string.IsNullOrWhiteSpace(strArr[i])) continue;
                 string[] tempString = strArr[i].Split('\t');
                 DealViewModel model = new DealViewModel();
-                string direction = string.Empty;
-                string capitalAcc=string.Empty;
+                string capitalAccountFirstPart = string.Empty;
+                string capitalAccountSecondPart=string.Empty;
                 foreach (var kv in dic)
                 {
                     int colum = kv.Value;
@@ -258,50 +258,47 @@ namespace O.Menu.Manage.HistoryImport
                     if (value == null) continue;
                     switch (kv.Key)
                     {
-                        case "DealNo": string data = value; model.DealNo = ImportHelperBase.RemoveSpecialChar(data); break;
-                        case "StockholderId": string data1 = value; model.StockholderId = ImportHelperBase.RemoveSpecialChar(data1); break;
+                        case "DealNo": model.DealNo = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "StockholderId": model.StockholderId = ImportHelperBase.RemoveSpecialChar(value); break;
                         case "DealDate": model.DealDate = value; break;
-                        case "ReportCode": string data2 = value; model.ReportCode = ImportHelperBase.RemoveSpecialChar(data2); break;
+                        case "ReportCode": model.ReportCode = ImportHelperBase.RemoveSpecialChar(value); break;
                         case "StockName": model.StockName = value; break;
-                        case "EntrustDirection": string data3 = value; model.EntrustDirection = ImportHelperBase.RemoveSpecialChar(data3); break;
-                        case "DealPrice": string data4 = value; model.DealPrice = ImportHelperBase.RemoveSpecialChar(data4); break;
-                        case "DealAmount": string data5 = value; model.DealAmount = ImportHelperBase.RemoveSpecialChar(data5); break;
-                        case "EntrustOc": string data6 = value; model.EntrustOc = ImportHelperBase.RemoveSpecialChar(data6); break;
-                        case "BsDirection": string data7 = value; model.BsDirection = ImportHelperBase.RemoveSpecialChar(data7); break;  
+                        case "EntrustDirection": model.EntrustDirection = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "DealPrice": model.DealPrice = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "DealAmount": model.DealAmount = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "EntrustOc": model.EntrustOc = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "BsDirection": model.BsDirection = ImportHelperBase.RemoveSpecialChar(value); break;  
                         case "CapitalAccountNo": case "CapitalAccountNo_0": case "CapitalAccountNo_1":
                             if (kv.Key.Contains("_0"))
                             {
-                                string data8 = value;
-                                direction = ImportHelperBase.RemoveSpecialChar(data8);
+                                capitalAccountFirstPart = ImportHelperBase.RemoveSpecialChar(value);
                             }
                             if (kv.Key.Contains("_1"))
                             {
-                                string data13 = value;
-                                capitalAcc = ImportHelperBase.RemoveSpecialChar(data13);
+                                capitalAccountSecondPart = ImportHelperBase.RemoveSpecialChar(value);
                             }
                             else
                             {
-                                string data14 = value;
-                                model.CapitalAccountNo = ImportHelperBase.RemoveSpecialChar(data14);
+                                model.CapitalAccountNo = ImportHelperBase.RemoveSpecialChar(value);
                             }
                             // The account becomes "first_second" only when both parts are
                             // non-empty.
-                            if (!string.IsNullOrEmpty(direction) && !string.IsNullOrEmpty(capitalAcc))
-                                model.CapitalAccountNo = direction + "_" +  capitalAcc;
+                            if (!string.IsNullOrEmpty(capitalAccountFirstPart) && !string.IsNullOrEmpty(capitalAccountSecondPart))
+                                model.CapitalAccountNo = capitalAccountFirstPart + "_" +  capitalAccountSecondPart;
                             break;
-                        case "Commission": string data9 = value; model.Commission = ImportHelperBase.RemoveSpecialChar(data9); break;
-                        case "StampDuty": string data10 = value; model.StampDuty = ImportHelperBase.RemoveSpecialChar(data10); break;
-                        case "TransferFee": string data11 = value; model.TransferFee = ImportHelperBase.RemoveSpecialChar(data11); break;
-                        case "HandlingFee": string data12 = value; model.HandlingFee = ImportHelperBase.RemoveSpecialChar(data12); break;
-                        case "ManagementFee": string data15 = value; model.ManagementFee = ImportHelperBase.RemoveSpecialChar(data15); break;
-                        case "CollectingFee": string data16 = value; model.CollectingFee = ImportHelperBase.RemoveSpecialChar(data16); break;
+                        case "Commission": model.Commission = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "StampDuty": model.StampDuty = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "TransferFee": model.TransferFee = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "HandlingFee": model.HandlingFee = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "ManagementFee": model.ManagementFee = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "CollectingFee": model.CollectingFee = ImportHelperBase.RemoveSpecialChar(value); break;
                         // A time cell that DateTime.TryParse cannot read, such as a blank or
                         // "093015", is kept as it is.
-                        case "DealTime": DateTime time17; string data17 = DateTime.TryParse(value, out time17) ? time17.ToLongTimeString() : value; model.DealTime = data17; break;
-                        case "InvestType": string data18 = value; model.InvestType = ImportHelperBase.RemoveSpecialChar(data18); break;
-                        case "SettlementFee": string data19 = value; model.SettlementFee = ImportHelperBase.RemoveSpecialChar(data19); break;
-                        case "DeliveryFee": string data20 = value; model.DeliveryFee = ImportHelperBase.RemoveSpecialChar(data20); break;
-                        case "MarketName": string data21 = value; model.MarketName = ImportHelperBase.RemoveSpecialChar(data21); break;
+                        case "DealTime": DateTime time; model.DealTime = DateTime.TryParse(value, out time) ? time.ToLongTimeString() : value; break;
+                        case "InvestType": model.InvestType = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "SettlementFee": model.SettlementFee = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "DeliveryFee": model.DeliveryFee = ImportHelperBase.RemoveSpecialChar(value); break;
+                        case "MarketName": model.MarketName = ImportHelperBase.RemoveSpecialChar(value); break;
                         default: break;
                     }
 
@@ -346,13 +343,13 @@ namespace O.Menu.Manage.HistoryImport
             var capitalParam = TemplateCache.Instance.GetPK(templateId).HistoryCapitalParamList;
             // When the template gives CurrentBalance as a '+'/'-' expression of other columns,
             // header matching uses the split-out field list instead of the raw template.
-            bool isSumAndSubtraction = DataImportConvertHelperEx.IsSumAndSubtraction(capitalParam, "CurrentBalance");
+            bool isSumAndSubtraction = DataImportConvertHelperEx.IsSumAndSubtraction(capitalParam, ManageConst.CurrentBalance);
             #region 对应项
             if (isSumAndSubtraction)
             {
                 // Each operand of the expression becomes its own template entry, so its header can
                 // be mapped to a column index for TxtCapitalAviAndPai.
-                List<ColumnTemplateParam> divList = DataImportConvertHelperEx.DivideField(capitalParam,"CurrentBalance");
+                List<ColumnTemplateParam> divList = DataImportConvertHelperEx.DivideField(capitalParam,ManageConst.CurrentBalance);
           
                 for (int column = columnrow - 1; column != proArr.Count(); ++column)
                 {
@@ -436,8 +433,8 @@ namespace O.Menu.Manage.HistoryImport
             // placeholder index is added only to pass the required-column check, and only when
             // every column the expression names was found. The value is computed per row from
             // the expression, not read from this index.
-            if (isSumAndSubtraction && !dic.ContainsKey("CurrentBalance") && capitalParam.Find(q => q.WordName == "CurrentBalance").OutWordName.Split('+', '-').All(dic.ContainsKey))
-                dic["CurrentBalance"] = dic.Count + 1;
+            if (isSumAndSubtraction && !dic.ContainsKey(ManageConst.CurrentBalance) && capitalParam.Find(q => q.WordName == ManageConst.CurrentBalance).OutWordName.Split('+', '-').All(dic.ContainsKey))
+                dic[ManageConst.CurrentBalance] = dic.Count + 1;
             string strMessage = string.Empty;
             if (!ImportBizCommon.ContainMustColumn(dic, 3, ImportBusinessType.History, ref strMessage, false))
             {
@@ -465,9 +462,9 @@ namespace O.Menu.Manage.HistoryImport
                 if (string.IsNullOrWhiteSpace(strArr[i])) continue;
                 string[] tempString = strArr[i].Split('\t');
                 CapitalViewModel model = new CapitalViewModel();
-                string direction = string.Empty;
-                string capitalAcc = string.Empty;
-                bool aviAndPaiNotSame = false;
+                string capitalAccountFirstPart = string.Empty;
+                string capitalAccountSecondPart = string.Empty;
+                bool isNotRMB = false;
                 foreach (var kv in dic)
                 {
                     int colum = kv.Value;
@@ -478,62 +475,59 @@ namespace O.Menu.Manage.HistoryImport
                     // The expression balance's placeholder index is not a real column, so it
                     // yields "0" rather than indexing the row.
                     string value = "0";
-                    if (!(isSumAndSubtraction && kv.Key == "CurrentBalance"))
+                    if (!(isSumAndSubtraction && kv.Key == ManageConst.CurrentBalance))
                         value = tempString.ElementAtOrDefault(colum);
                     // && binds tighter than ||, so this reads (expression balance) or (value is
                     // not null). The computed balance is always processed even when the cell was
                     // skipped.
-                    if (isSumAndSubtraction && kv.Key == "CurrentBalance" || value != null)
+                    if (isSumAndSubtraction && kv.Key == ManageConst.CurrentBalance || value != null)
                     {
                         switch (kv.Key)
                         {
                             case CapitalViewModels.key_Date: model.BusinessDate = value; break;
-                            case CapitalViewModels.key_CurrentBalance: string data = value; 
+                            case CapitalViewModels.key_CurrentBalance: string balance = value; 
 
                                 if (isSumAndSubtraction)
                                 {
                                     //按表达式计算
-                                    data = TxtCapitalAviAndPai(capitalParam, tempString, dic);
+                                    balance = TxtCapitalAviAndPai(capitalParam, tempString, dic);
                                     // The expression result is always flagged as present, even
                                     // when every operand cell was empty and the sum is 0.
                                     model.CurrentBalanceFlag = true;
                                 }
                                 else
                                     model.CurrentBalanceFlag = !string.IsNullOrWhiteSpace(value);
-                                model.CurrentBalance = ImportHelperBase.RemoveSpecialChar(data); 
+                                model.CurrentBalance = ImportHelperBase.RemoveSpecialChar(balance); 
                                 break;                       
                             case CapitalViewModels.key_CurrencyType: 
                                 // A row whose currency is not RMB sets a flag that keeps the whole
                                 // row out of the result.
                                 if (value.IsRMB()) 
                                 model.CurrencyType = ManageConst.RMB;
-                                else aviAndPaiNotSame = true;
+                                else isNotRMB = true;
                                 break;
                             case CapitalViewModels.key_CapitalAccountNo: case "CapitalAccountNo_0": case "CapitalAccountNo_1":
                                 if (kv.Key.Contains("_0"))
                                 {
-                                    string data1 = value;
-                                    direction = ImportHelperBase.RemoveSpecialChar(data1);
+                                    capitalAccountFirstPart = ImportHelperBase.RemoveSpecialChar(value);
                                 }
                                 if (kv.Key.Contains("_1"))
                                 {
-                                    string data8 = value;
-                                    capitalAcc = ImportHelperBase.RemoveSpecialChar(data8);
+                                    capitalAccountSecondPart = ImportHelperBase.RemoveSpecialChar(value);
                                 }
                                 else
                                 {
-                                    string data9 = value;
-                                    model.CapitalAccountNo = ImportHelperBase.RemoveSpecialChar(data9);
+                                    model.CapitalAccountNo = ImportHelperBase.RemoveSpecialChar(value);
                                 }
-                                if (!string.IsNullOrEmpty(direction) && !string.IsNullOrEmpty(capitalAcc))
-                                    model.CapitalAccountNo = direction + "_" + capitalAcc;
+                                if (!string.IsNullOrEmpty(capitalAccountFirstPart) && !string.IsNullOrEmpty(capitalAccountSecondPart))
+                                    model.CapitalAccountNo = capitalAccountFirstPart + "_" + capitalAccountSecondPart;
                                 break;
-                            case CapitalViewModels.key_AviAvi: string data2 = value; model.AvailableBalance = ImportHelperBase.RemoveSpecialChar(data2); break;
-                            case CapitalViewModels.key_HgAsset: string data3 = value; model.HgAssetFlag = !string.IsNullOrWhiteSpace(value); model.HgAsset = ImportHelperBase.RemoveSpecialChar(data3); break;
-                            case CapitalViewModels.key_TotalUnitDividends: string data4 = value; model.TotalUnitDividendsFlag = !string.IsNullOrWhiteSpace(value); model.TotalUnitDividends = ImportHelperBase.RemoveSpecialChar(data4); break;
-                            case CapitalViewModels.key_TotalValue: string data5 = value; model.TotalValueFlag = !string.IsNullOrWhiteSpace(value); model.TotalValue = ImportHelperBase.RemoveSpecialChar(data5); break;
-                            case CapitalViewModels.key_NetValue: string data6 = value; model.NetValueFlag = !string.IsNullOrWhiteSpace(value); model.NetValue = ImportHelperBase.RemoveSpecialChar(data6); break;
-                            case CapitalViewModels.key_UnitNav: string data7 = value; model.UnitNavFlag = !string.IsNullOrWhiteSpace(value); model.UnitNav = ImportHelperBase.RemoveSpecialChar(data7); break;
+                            case CapitalViewModels.key_AviAvi: model.AvailableBalance = ImportHelperBase.RemoveSpecialChar(value); break;
+                            case CapitalViewModels.key_HgAsset: model.HgAssetFlag = !string.IsNullOrWhiteSpace(value); model.HgAsset = ImportHelperBase.RemoveSpecialChar(value); break;
+                            case CapitalViewModels.key_TotalUnitDividends: model.TotalUnitDividendsFlag = !string.IsNullOrWhiteSpace(value); model.TotalUnitDividends = ImportHelperBase.RemoveSpecialChar(value); break;
+                            case CapitalViewModels.key_TotalValue: model.TotalValueFlag = !string.IsNullOrWhiteSpace(value); model.TotalValue = ImportHelperBase.RemoveSpecialChar(value); break;
+                            case CapitalViewModels.key_NetValue: model.NetValueFlag = !string.IsNullOrWhiteSpace(value); model.NetValue = ImportHelperBase.RemoveSpecialChar(value); break;
+                            case CapitalViewModels.key_UnitNav: model.UnitNavFlag = !string.IsNullOrWhiteSpace(value); model.UnitNav = ImportHelperBase.RemoveSpecialChar(value); break;
                             default: break;
                         }
                     }
@@ -542,7 +536,7 @@ namespace O.Menu.Manage.HistoryImport
                 }
                 // Rows in a non-RMB currency are dropped here, after all their columns have been
                 // read.
-                if (!aviAndPaiNotSame)
+                if (!isNotRMB)
                 {
                     // 固定列
                     model.FundId = fundId;
@@ -562,29 +556,28 @@ namespace O.Menu.Manage.HistoryImport
         /// 按模板中的加减表达式计算当前余额，模板中没有该项时返回默认值
         /// </summary>
         /// <param name="list"></param>
-        /// <param name="thevalue"></param>
+        /// <param name="cells"></param>
         /// <param name="dic"></param>
         /// <returns></returns>
-        private static string TxtCapitalAviAndPai(List<ColumnTemplateParam> list, string[] thevalue, Dictionary<string, int> dic)
+        private static string TxtCapitalAviAndPai(List<ColumnTemplateParam> list, string[] cells, Dictionary<string, int> dic)
         {
             // "0" is returned when the template has no CurrentBalance entry.
             string restr = "0";
-            var pro = list.Find(x => x.WordName == "CurrentBalance");
-            if (pro != null)
+            var balanceParam = list.Find(x => x.WordName == ManageConst.CurrentBalance);
+            if (balanceParam != null)
             {
-                string outvalue = pro.OutWordName;
+                string outvalue = balanceParam.OutWordName;
                 // Splitting on both '+' and '-' leaves only the column names; which operator joins
                 // them is read back from the original text by position below. A name that itself
                 // holds '+' or '-' would be split apart.
                 string[] operList = outvalue.Split('+', '-');
                 string firstName = operList[0];
                 double sum = 0;
-                if (!string.IsNullOrWhiteSpace(thevalue[dic[firstName]]))
+                if (!string.IsNullOrWhiteSpace(cells[dic[firstName]]))
                 {
-                    sum = Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(thevalue[dic[firstName]]));
+                    sum = Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(cells[dic[firstName]]));
                 }
 
-                double curd = sum;
                 // Operators sit between names, so an operator's index is the sum of the preceding
                 // name lengths plus one per earlier operator. For "A+B-C", i=1 gives len(A)=1 and
                 // i=2 gives 1+(1+1)=3, the '+' and '-'.
@@ -601,23 +594,23 @@ namespace O.Menu.Manage.HistoryImport
                     
                     // Any character other than '+' or '-' at the computed index adds nothing to
                     // the running total.
-                    char opChar = pro.OutWordName[operIndex];  // + - 
+                    char opChar = balanceParam.OutWordName[operIndex];  // + - 
                     if (opChar == '+')
                     {
-                        if (!string.IsNullOrWhiteSpace(thevalue[dic[opname]]))
+                        if (!string.IsNullOrWhiteSpace(cells[dic[opname]]))
                         {
-                            curd = curd + Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(thevalue[dic[opname]]));
+                            sum += Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(cells[dic[opname]]));
                         }
                     }
                     else if (opChar == '-')
                     {
-                        if (!string.IsNullOrWhiteSpace(thevalue[dic[opname]]))
+                        if (!string.IsNullOrWhiteSpace(cells[dic[opname]]))
                         {
-                            curd = curd - Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(thevalue[dic[opname]]));
+                            sum -= Convert.ToDouble(ImportHelperBase.RemoveSpecialChar(cells[dic[opname]]));
                         }
                     }
                 }
-                restr = curd.ToString();
+                restr = sum.ToString();
 
 
             }
